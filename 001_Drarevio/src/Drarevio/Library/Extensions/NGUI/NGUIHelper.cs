@@ -1,0 +1,99 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+using Drarevio.Debug;
+
+namespace Drarevio.Library.Extensions.NGUI
+{
+	public sealed class NGUIHelper : MonoBehaviour
+	{
+		public bool WasEnabled = false;
+	
+		public static System.Action<GameObject> OnButtonClicked;
+
+		Queue<ButtonHandlerLink> _buttonLinksUnsubscribed  = new Queue<ButtonHandlerLink>();
+		Queue<ButtonHandlerLink> _buttonLinksSubscribed    = new Queue<ButtonHandlerLink>();
+
+		/// <summary>
+		/// Links to this component's own GameObject and subscribes at once.
+		/// </summary>
+		public void Hook(UIEventListener.VoidDelegate handler)
+		{
+			ButtonHandlerLink linkInfo = new ButtonHandlerLink();
+			linkInfo.ButtonObject = gameObject;
+			linkInfo.Handler = handler;			
+			
+			_buttonLinksUnsubscribed.Enqueue(linkInfo);
+			
+			SubscribeLinks();
+		}
+
+		/// <summary>
+		/// Enable is not a Unity message name, so nothing shown calls it automatically.
+		/// </summary>
+		void Enable()
+		{
+			WasEnabled = true;
+			SubscribeLinks();
+		}
+
+		void OnDisable()
+		{
+			WasEnabled = false;
+		}
+
+		void SubscribeLinks()
+		{
+			while (_buttonLinksUnsubscribed.Count > 0)
+			{
+				Subscribe(_buttonLinksUnsubscribed.Dequeue());
+			}
+		}
+
+		void UnsubscribeLinks()
+		{
+			while (_buttonLinksSubscribed.Count > 0)
+			{
+				Unsubscribe(_buttonLinksSubscribed.Dequeue());
+			}				
+		}
+
+		void Subscribe(ButtonHandlerLink link)
+		{
+			UIEventListener listenerComponent = UIEventListener.Get(link.ButtonObject);
+			listenerComponent.onClick += link.Handler;
+			// The global click relay is added once per link, so a button with two links raises
+			// OnButtonClicked twice.
+			listenerComponent.onClick += HadleClickOnAnyButton;
+			
+			_buttonLinksSubscribed.Enqueue(link);
+		}
+
+		void Unsubscribe(ButtonHandlerLink link)
+		{
+			UIEventListener listenerComponent = UIEventListener.Get(link.ButtonObject);
+			listenerComponent.onClick -= link.Handler;
+			listenerComponent.onClick -= HadleClickOnAnyButton;
+
+			_buttonLinksUnsubscribed.Enqueue(link);
+		}
+
+		/// <summary>
+		/// Only the queues are cleared; handlers already added to UIEventListener stay attached.
+		/// </summary>
+		public void OnDestroy()
+		{
+			_buttonLinksSubscribed.Clear();
+			_buttonLinksUnsubscribed.Clear();
+		}
+
+		private void HadleClickOnAnyButton(GameObject button)
+		{
+			if (OnButtonClicked != null)
+			{
+				OnButtonClicked(button);
+			}
+		}
+	}
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+ 
+/// <summary>
+/// Asset type that stores a string array in the project.
+/// </summary>
+public class StringHolder : ScriptableObject{
+    public string[] content;
+}

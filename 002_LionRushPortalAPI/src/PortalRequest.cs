@@ -1,0 +1,9 @@
+using UnityWebServiceAPI;
+
+namespace LionRush.PortalAPI
+{
+    public class PortalRequest : WebServiceData
+    {
+
+    }
+}

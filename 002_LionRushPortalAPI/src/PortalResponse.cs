@@ -1,0 +1,9 @@
+using UnityWebServiceAPI;
+
+namespace LionRush.PortalAPI
+{
+    public class PortalResponse : WebServiceData
+    {
+        public string Error;
+    }
+}

@@ -1,0 +1,10 @@
+namespace LionRush.PortalAPI.Request
+{
+    public interface IPortalRequestIdentifier
+    {
+        string Id
+        {
+            get;
+        }
+    }
+}

@@ -1,0 +1,29 @@
+using System;
+
+using LionRush.PortalAPI.Data;
+
+namespace LionRush.PortalAPI.Response
+{
+    public class GetWorldProgressResponse : PortalResponse
+    {
+        public Nullable<int> WorldID;
+
+        [PortalCipher]
+        public Nullable<int> Score;
+
+        [PortalCipher]
+        public Nullable<int> TreasurePoints;
+
+        [PortalCipher]
+        public Nullable<int> CharacterID;
+
+        public SpinData Spin;
+
+        public InventoryData Inventory;
+
+        public StatisticData Stats;
+
+        [PortalCipher]
+        public string Quest;
+    }
+}

@@ -1,0 +1,6 @@
+namespace LionRush.PortalAPI.Response
+{
+    public class LoginResponse : PortalResponse
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace UnityWebServiceAPI
+{
+    public class WebServiceData
+    {
+        public WebServiceData()
+        {
+        }
+    }
+}
