@@ -129,7 +129,7 @@ namespace LionRush.PortalAPI
 
                 if (mapper != null) this.Response = (PortalResponse)this.mapper.FromXML(xml, this.ResponseType);
 
-                this.ChangeState(JobState.Success);
+                this.ChangeState(JobState.Completed);
             }
             catch (Exception exception)
             {

@@ -67,7 +67,7 @@ namespace LionRush.PortalAPI.Job
                     if (timedOut)
                     {
                         // Flag resource operation as timed out by updating the state
-                        this.ChangeState(JobState.Timeout);
+                        this.ChangeState(JobState.TimeOut);
                     }
                     else
                     {

@@ -41,11 +41,11 @@ namespace LionRush.PortalAPI.Job
                 // is cancel or timeout based
                 if (status == WebExceptionStatus.RequestCanceled)
                 {
-                    this.ChangeState(JobState.Cancelled);
+                    this.ChangeState(JobState.Aborted);
                 }
                 else if (status == WebExceptionStatus.Timeout)
                 {
-                    this.ChangeState(JobState.Timeout);
+                    this.ChangeState(JobState.TimeOut);
                 }
                 else
                 {
@@ -142,7 +142,7 @@ namespace LionRush.PortalAPI.Job
                 // timeout codes
                 case HttpStatusCode.RequestTimeout:     // 408
                 case HttpStatusCode.GatewayTimeout:     // 504
-                    this.ChangeState(JobState.Timeout);
+                    this.ChangeState(JobState.TimeOut);
                     break;
 
                 // error codes
