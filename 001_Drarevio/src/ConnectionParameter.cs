@@ -1,5 +1,4 @@
 using UnityEngine;
-using Drarevio.Game.GamePersistent;
 
 /// <summary>
 /// This component has no members.

@@ -1,5 +1,4 @@
 using System.Collections;
-using Drarevio.Library.Core.Data;
 using Drarevio.Library.Initializer;
 using UnityEngine;
 

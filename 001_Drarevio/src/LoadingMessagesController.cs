@@ -3,7 +3,6 @@ using System.Collections;
 using GameData.LionRush;
 using UnityEngine;
 using Drarevio.Debug;
-using Drarevio.Play;
 using Drarevio.Library.Data;
 using Drarevio.Library.Initializer;
 using Drarevio.Library.Localization;
@@ -146,7 +145,7 @@ public class LoadingMessagesController : DrarevioMonoBehaviour
 		{
 			// Advance before reading, so a saved index N makes the first rotated message N+1; the
 			// new index is saved each time.
-			_messages.SelectNext(wrapAround: true);
+			_messages.SelectNext(true);
 			PlayerPrefs.SetInt(LoadingMessagesController.LAST_MESSAGE_PRESENTED_INDEX_IDENTIFIER, _messages.Index);
 			messageToPresent = _messages.Current;
 		}

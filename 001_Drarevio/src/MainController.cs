@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using com.brabeto.masterfileparser;
 
 /// <summary>
 /// Manager for the main scene.

@@ -1,10 +1,7 @@
 using System;
-using Drarevio.Game.GamePersistent;
-using Drarevio.Game.Portal.Client;
 using UnityEngine;
 using GameData;
 using GameData.LionRush;
-using Constant.LionRush;
 
 public class MultiPlatformHelper
 {

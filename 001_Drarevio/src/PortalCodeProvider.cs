@@ -1,5 +1,4 @@
 using Drarevio.Library.Data;
-using Drarevio.Library.Debug;
 using System.IO;
 using UnityEngine;
 using System.Collections.Generic;

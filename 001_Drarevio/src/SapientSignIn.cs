@@ -1,6 +1,5 @@
 using System;
 using Drarevio.Debug;
-using Drarevio.Library.Debug;
 using UnityEngine;
 
 /// <summary>

@@ -1,4 +1,3 @@
-using Drarevio.Library.Debug;
 using LionRush.PortalAPI;
 using GameData.LionRush;
 using UnityEngine;

@@ -1,11 +1,7 @@
 using System;
 using System.Xml.Serialization;
-using Engine.Utility.Profiler;
 using LionRush.PortalAPI;
-using LitJson;
 using Drarevio.Debug;
-using Drarevio.Library.Debug;
-using Drarevio.Library.Utility;
 using UnityEngine;
 
 /// <summary>

@@ -4,10 +4,7 @@ using System.Collections.Generic;
 using System.Collections.Specialized;
 using LitJson;
 using Drarevio.Debug;
-using Drarevio.Debug.UI;
 using Drarevio.Game.LionRush;
-using Drarevio.Library.Debug;
-using Drarevio.Library.Utility;
 using UnityEngine;
 
 /// <summary>

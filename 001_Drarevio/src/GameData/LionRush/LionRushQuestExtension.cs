@@ -1,6 +1,5 @@
 using System;
 using Drarevio.Library.Data;
-using Drarevio.Library.Structure;
 
 namespace GameData.LionRush
 {	

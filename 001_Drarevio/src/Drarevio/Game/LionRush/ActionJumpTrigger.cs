@@ -4,7 +4,6 @@ namespace Drarevio.Game.LionRush
 
     using Drarevio.Library.Event;
     using Drarevio.Library.Pattern;
-    using Drarevio.Library.Utility;
 
     using HutongGames.PlayMaker;
     using Drarevio.Game.LionRush.Message;

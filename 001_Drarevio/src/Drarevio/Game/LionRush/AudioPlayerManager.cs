@@ -1,5 +1,4 @@
 using GameData;
-using Drarevio.Game.GamePersistent;
 using System;
 using UnityEngine;
 

@@ -1,5 +1,4 @@
 using System;
-using Drarevio.Library.Debug;
 
 namespace Drarevio.Game.LionRush
 {

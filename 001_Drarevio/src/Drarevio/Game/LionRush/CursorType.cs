@@ -1,3 +1,4 @@
+using System.ComponentModel;
 namespace Drarevio.Game.LionRush {
 	/// <summary>Cursor Type</summary>
 	public enum CursorType {

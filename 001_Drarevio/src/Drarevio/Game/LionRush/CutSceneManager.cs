@@ -5,7 +5,6 @@ namespace Drarevio.Game.LionRush
 
     using UnityEngine;
 
-    using Drarevio.Library.Utility;
     using Drarevio.Library.Pattern;
     using Drarevio.Debug;
     using HutongGames.PlayMaker;

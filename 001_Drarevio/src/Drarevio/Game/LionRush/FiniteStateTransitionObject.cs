@@ -1,3 +1,4 @@
+using System;
 using Drarevio.Library.FSM.UnityBehaviour;
 
 namespace Drarevio.Game.LionRush

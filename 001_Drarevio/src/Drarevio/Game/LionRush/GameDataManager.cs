@@ -8,16 +8,9 @@ using Drarevio.Library.Initializer;
 using Drarevio.Library.Pattern;
 using UnityEngine;
 
-using Game;
-using Game.LionRush.Mobs;
-using Game.ObjectPool;
-using Drarevio.Library.Action;
 using Drarevio.Library.Data;
 using Drarevio.Library.Structure;
-using Drarevio.Library.Tools;
-using Drarevio.Play;
 using GameData.LionRush;
-using Drarevio.Core.Data;
 using Drarevio.Game.LionRush.Message;
 
 namespace Drarevio.Game.LionRush
@@ -361,7 +354,7 @@ namespace Drarevio.Game.LionRush
 		{
 			CurrentProgress = progress;
 			// Store the progress first, because every condition delegate reads CurrentProgress.
-			IsCompleted = ActionDelegates.ExecuteAll(null);
+			IsCompleted = ActionDelegates.ExecuteAll();
 			return IsCompleted;
 		}
 
@@ -533,7 +526,7 @@ namespace Drarevio.Game.LionRush
 				// After completion further calls always return true, and the message is sent only
 				// once.
 				DelegateUpdateProgress = VoidProgress;
-				GameMessage gameMessage = GameMessageHelper.GetMessage(GameMessageKey.QuestAchievementIndicator);
+				GameMessage gameMessage = GameMessageHelper.GetMessage(GameMessageKey.QuestAchievementIndicator, null);
 				gameMessage.AddData(typeof(LionRushQuest).Name, QuestSpec);
 				GameMessenger.SendMessage(gameMessage);
 			}

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Drarevio.Debug;
-using Drarevio.Library.ExtensionMethod;
 using Drarevio.Library.FrontEnd;
 using Drarevio.Library.Pattern;
 using System;

@@ -1,3 +1,4 @@
+using System;
 namespace Drarevio.Game.LionRush
 {
     using HutongGames.PlayMaker;

@@ -1,8 +1,8 @@
+using System;
 namespace Drarevio.Game.LionRush
 {
     using Drarevio.Game.LionRush.Message;
     using Drarevio.Library.Event;
-    using Drarevio.Library.ServerCommunication;
     using System.Collections;
     using UnityEngine;
 

@@ -4,7 +4,6 @@ namespace Drarevio.Game.LionRush
 {
 	using Drarevio.Debug;
 	using Drarevio.Game.LionRush.Message;
-	using Drarevio.Library.Debugger;
 	using Drarevio.Library.Event;
 	using Drarevio.Library.FrontEnd;
 	using Drarevio.Library.Localization;

@@ -58,7 +58,7 @@ namespace Drarevio.Game.LionRush
             #region Analytics
             if (GameManager.instance.showTutorial)
             {
-                Drarevio.Game.LionRush.AnalyticsManager.TrackScreen(AnalyticsManager.AnalyticsScreenType.Tutorial);
+                AnalyticsManager.TrackScreen(AnalyticsManager.AnalyticsScreenType.Tutorial);
             }
             #endregion
 

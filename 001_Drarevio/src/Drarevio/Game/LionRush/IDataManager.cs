@@ -1,4 +1,3 @@
-using Drarevio.Library.Pattern.Object;
 
 namespace Drarevio.Game.LionRush {
 	/// <summary>

@@ -1,4 +1,3 @@
-using Drarevio.Library.Pattern.Object;
 using LionRush.PortalAPI;
 using LionRush.PortalAPI.Data;
 

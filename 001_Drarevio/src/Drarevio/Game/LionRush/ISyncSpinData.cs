@@ -1,6 +1,4 @@
-using Drarevio.Library.Pattern.Object;
 
-using Drarevio.Library.Debug;
 
 using LionRush.PortalAPI;
 using LionRush.PortalAPI.Data;

@@ -1,3 +1,4 @@
+using System;
 using Drarevio.Library.Localization;
 using Drarevio.Library.Pattern;
 using UnityEngine;

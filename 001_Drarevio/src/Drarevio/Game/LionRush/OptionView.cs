@@ -1,3 +1,4 @@
+using System;
 using Drarevio.Library.Event;
 using UnityEngine;
 using Drarevio.Game.LionRush.Message;

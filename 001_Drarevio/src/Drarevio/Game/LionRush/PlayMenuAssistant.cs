@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Drarevio.Game.LionRush.Message;
-using Drarevio.Library.Debug;
 using Drarevio.Library.Event;
 using Drarevio.Library.Localization;
 using UnityEngine;

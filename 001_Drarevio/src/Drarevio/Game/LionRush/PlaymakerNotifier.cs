@@ -1,9 +1,7 @@
+using System.Collections.Generic;
 using UnityEngine;
 using Drarevio.Library.Event;
 using Drarevio.Library.Pattern;
-using Drarevio.Network;
-using Drarevio.Play;
-using Drarevio.Library.Action;
 using Drarevio.Debug;
 
 namespace Drarevio.Game.LionRush

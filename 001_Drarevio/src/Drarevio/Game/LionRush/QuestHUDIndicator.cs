@@ -1,3 +1,4 @@
+using GameData.LionRush;
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;

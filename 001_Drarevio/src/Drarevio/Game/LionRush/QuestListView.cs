@@ -1,3 +1,4 @@
+using GameData.LionRush;
 using System.Linq;
 using UnityEngine;
 using System.Collections;

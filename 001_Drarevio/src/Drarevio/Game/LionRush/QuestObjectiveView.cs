@@ -1,3 +1,4 @@
+using GameData.LionRush;
 using System;
 using UnityEngine;
 using Drarevio.Library.Localization;

@@ -1,5 +1,4 @@
 using System;
-using Drarevio.Library.Debug;
 using Drarevio.Library.Event;
 using UnityEngine;
 using Drarevio.Library.FrontEnd;

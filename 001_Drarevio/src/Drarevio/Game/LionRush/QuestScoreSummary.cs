@@ -1,3 +1,4 @@
+using GameData.LionRush;
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -1,3 +1,4 @@
+using System;
 #define LOG_LEVEL_DEBUG
 
 using UnityEngine;
@@ -7,11 +8,8 @@ using System.Collections.Generic;
 using Drarevio.Library;
 using Drarevio.Library.Pattern;
 using Drarevio.Library.Event;
-using Drarevio.Library.Model;
 using Drarevio.Library.Data;
-using Drarevio.Library.Component;
 
-using Drarevio.Worker;
 using Drarevio.Game.LionRush.Message;
 using GameData.LionRush;
 using Drarevio.Debug;

@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 
-using Drarevio.Library.Debug;
 
 namespace Drarevio.Game.LionRush {
 	// This attribute applies only to SFXAmbientType. The other enums in this file are not marked

@@ -1,6 +1,5 @@
 using System;
 
-using Drarevio.Library.Debug;
 using Drarevio.Library.FSM;
 using Drarevio.Library.Event;
 using System.ComponentModel;

@@ -1,4 +1,3 @@
-using Drarevio.Library.Debug;
 using UnityEngine;
 
 namespace Drarevio.Game.LionRush

@@ -1,6 +1,5 @@
 using System;
 using Drarevio.Game.LionRush.Message;
-using Drarevio.Library.Debug;
 using Drarevio.Library.Event;
 using Drarevio.Library.Pattern;
 using UnityEngine;

@@ -1,6 +1,5 @@
 using System;
 
-using Drarevio.Library.Debug;
 
 namespace Drarevio.Library.Data {
 	/// <summary>

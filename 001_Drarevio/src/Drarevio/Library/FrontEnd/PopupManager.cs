@@ -1,10 +1,10 @@
+using System.ComponentModel;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using Drarevio.Library.Event;
 using Drarevio.Game.LionRush.Message;
 using Drarevio.Library.Localization;
-using uTools;
 using NETFX = System.EnumExtensions;
 using Drarevio.Debug;
 

@@ -2,13 +2,9 @@ using System;
 using System.Collections;
 using System.ComponentModel;
 
-using LionRushPortalAPI;
 
 using Drarevio.Debug;
 using Drarevio.Library.Initializer;
-using Drarevio.Library.LionRushPortalAPI.Response;
-using Drarevio.Library.Network.APIClientService;
-using Drarevio.Library.Network;
 using Drarevio.Library.Pattern;
 
 using UnityEngine;

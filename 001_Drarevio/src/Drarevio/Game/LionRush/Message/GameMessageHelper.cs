@@ -39,7 +39,7 @@ namespace Drarevio.Game.LionRush.Message
         /// </summary>
         /// <param name="messageKey"></param>
         /// <returns></returns>
-        public static string GetMessageKey(GameMessageKey messageKey)
+        public static string GetMessageKey(this GameMessageKey messageKey)
         {
             return GetName<GameMessageKey>(messageKey);
         }

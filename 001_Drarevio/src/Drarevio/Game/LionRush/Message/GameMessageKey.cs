@@ -1,4 +1,3 @@
-using Drarevio.Library.Debug;
 using Drarevio.Library.Event;
 
 namespace Drarevio.Game.LionRush.Message {
