@@ -96,8 +96,7 @@ namespace Drarevio.Library.Event
 		}
 		
 		/// <summary>
-		/// This frees the oldest in-use index, not the index of usedMessage, so indices and
-		/// instances can drift apart; the message itself is still cleared.
+		/// Frees the index of usedMessage, so a message that a listener kept stays in use.
 		/// </summary>
 		public bool PushbackIdle(GameMessage usedMessage)
 		{
@@ -105,7 +104,10 @@ namespace Drarevio.Library.Event
 			
 			try
 			{
-				int idx = MessageStatus[PoolStatus.INUSE].Dequeue();
+				int idx = MessagePool.IndexOf(usedMessage);
+				List<int> inUse = new List<int>(MessageStatus[PoolStatus.INUSE]);
+				if (!inUse.Remove(idx)) return false;
+				MessageStatus[PoolStatus.INUSE] = new Queue<int>(inUse);
 				MessageStatus[PoolStatus.IDLE].Enqueue(idx);
 				usedMessage.Clear();
 				usedMessage = null;

@@ -1,0 +1,66 @@
+using System;
+using System.Collections.Generic;
+using Drarevio.Library.Event;
+using UnityEngine;
+using Xunit;
+
+namespace Tests
+{
+    [Collection("Engine")]
+    public class EventBusTests : EngineTest
+    {
+        private class Runner : MonoBehaviour
+        {
+        }
+
+        private readonly List<string> received = new List<string>();
+
+        public EventBusTests()
+        {
+            GameMessagePool.Instance.CreateMessagePool();
+            GameMessageLoop.Instance.Initialize(new GameObject("loop").AddComponent<Runner>());
+            GameMessageLoop.Instance.EnableLoop();
+        }
+
+        private GameMessageListener Listen(string key, string name, bool keep = false)
+        {
+            return new GameMessageListener(key, message => { received.Add(name + ":" + message.Message); return !keep; });
+        }
+
+        [Fact]
+        public void MessageReachesItsSubscribersOrOnlyItsReceiverAndReturnsToThePool()
+        {
+            Listen("Score", "hud");
+            Listen("Score", "quests");
+            var receiver = Listen("Other", "direct");
+            GameMessage sent;
+            GameMessagePool.Instance.PopMessage("Score", out sent);
+            sent.Message = "10";
+            GameMessenger.SendMessage(sent);
+            GameMessenger.SendMessage("Score", "20", receiver);
+            Engine.Run(0.2f);
+            Assert.Equal(new[] { "hud:10", "quests:10", "direct:20" }, received);
+            Assert.Equal(string.Empty, sent.ID);
+        }
+
+        [Fact]
+        public void MessageKeptByItsListenerIsNotHandedOutAgain()
+        {
+            Listen("Kept", "a", keep: true);
+            Listen("Done", "b");
+            GameMessage kept;
+            GameMessagePool.Instance.PopMessage("Kept", out kept);
+            GameMessenger.SendMessage(kept);
+            GameMessenger.SendMessage("Done", "x");
+            Engine.Run(0.2f);
+            Assert.Equal(2, received.Count);
+            for (int i = 0; i < 40; i++)
+            {
+                GameMessage popped;
+                GameMessagePool.Instance.PopMessage("New", out popped);
+                Assert.NotSame(kept, popped);
+            }
+            Assert.Equal("Kept", kept.ID);
+        }
+    }
+}

@@ -1,0 +1,112 @@
+using System.Collections;
+using System.Collections.Generic;
+using Drarevio.Library.FSM.Concrete;
+using UnityEngine;
+using Xunit;
+
+namespace Tests
+{
+    [Collection("Engine")]
+    public class FsmTests : EngineTest
+    {
+        private class State : MonoBehaviour, IFiniteStateObject
+        {
+            public string Id;
+            public bool OneTime;
+            public List<string> Log;
+
+            public FiniteStateObject StateObject { get; set; }
+            public MonoBehaviour MonoInstance { get { return this; } }
+            public string StateID { get { return Id; } }
+
+            public IEnumerator OnEnter(string state, float timeStamp)
+            {
+                StateObject.IsOnetimeUpdate = OneTime;
+                Log.Add("enter " + state);
+                yield return null;
+            }
+
+            public IEnumerator OnUpdate(string state, float deltaTime, float elapsedTime)
+            {
+                Log.Add("update " + state);
+                yield return null;
+            }
+
+            public IEnumerator OnLeave(string state, float timeStamp)
+            {
+                Log.Add("leave " + state);
+                yield return null;
+            }
+        }
+
+        private readonly List<string> log = new List<string>();
+
+        private FiniteStateMachineObject Machine(params (string id, bool oneTime, string evt, string next)[] states)
+        {
+            var root = new GameObject("root");
+            var objects = new List<FiniteStateObject>();
+            foreach (var spec in states)
+            {
+                var state = root.AddComponent<State>();
+                state.Id = spec.id;
+                state.OneTime = spec.oneTime;
+                state.Log = log;
+                var stateObject = new FiniteStateObject(state);
+                if (spec.evt != null) stateObject.AddTransition(spec.evt, spec.next);
+                objects.Add(stateObject);
+            }
+            var machine = new FiniteStateMachineObject(objects);
+            machine.StartFSM(root.GetComponent<State>());
+            return machine;
+        }
+
+        private int Count(string entry)
+        {
+            return log.FindAll(each => each == entry).Count;
+        }
+
+        [Fact]
+        public void MachineUpdatesOnceOrRepeatedlyAndMovesOnAnEvent()
+        {
+            var machine = Machine(("Menu", true, "Play", "Run"), ("Run", false, "Stop", "Menu"));
+            Engine.Run(1f);
+            Assert.Equal(new[] { "enter Menu", "update Menu" }, log);
+
+            Assert.True(machine.InputEvent("Play"));
+            Engine.Run(1f);
+            Assert.Equal("leave Menu", log[2]);
+            Assert.Equal("enter Run", log[3]);
+            Assert.True(Count("update Run") > 3);
+            Assert.Equal("Run", machine.CurentStateID);
+            Assert.Equal("Menu", machine.PreviousStateID);
+            Assert.Equal("Play", machine.CurrentTransitionID);
+        }
+
+        [Fact]
+        public void EventsAreRefusedOnceTheStateIsLeavingOrWhenUnknown()
+        {
+            var machine = Machine(("Menu", true, "Play", "Run"), ("Run", false, "Stop", "Menu"));
+            Engine.Run(0.5f);
+            Assert.False(machine.InputEvent("Stop"));
+            Assert.True(machine.InputEvent("Play"));
+            Assert.False(machine.InputEvent("Play"));
+            Engine.Run(1f);
+            Assert.Equal(1, Count("enter Run"));
+            Assert.Equal(0, Count("leave Run"));
+        }
+
+        [Fact]
+        public void TransitionToAnUnknownStateStopsTheMachine()
+        {
+            var machine = Machine(("Menu", false, "Play", "Nowhere"));
+            Engine.Run(0.5f);
+            Assert.True(machine.InputEvent("Play"));
+            Engine.Run(1f);
+            int updates = Count("update Menu");
+            Engine.Run(1f);
+            Assert.Equal(updates, Count("update Menu"));
+            Assert.Equal("leave Menu", log[log.Count - 1]);
+            Assert.Equal("Menu", machine.CurentStateID);
+        }
+    }
+}
