@@ -11,6 +11,7 @@ namespace Drarevio.Game.LionRush
 		{
 			StateAccessor.StateObject.IsOnetimeUpdate = true;
 			UIPresentationDelegate.Show(Message.GameMessageKey.Progress);
+			Library.Event.GameMessenger.SendMessage(Message.GameMessageHelper.GetMessageKey(Message.GameMessageKey.Progress), Message.GameMessageHelper.GetMessageContentKey(Message.GameMessageParameterKey.RefreshView));
 			
 			yield return null;
 		}

@@ -13,6 +13,7 @@ namespace Drarevio.Game.LionRush.Message {
 		OptionsLogin,
 		CreateQuestObjectiveView,
 		UpdateQuestObjectiveView,
-		Tween
+		Tween,
+		RefreshView
 	}
 }
