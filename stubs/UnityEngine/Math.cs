@@ -45,6 +45,14 @@ namespace UnityEngine
         }
     }
 
+    public struct Vector4
+    {
+        public float x;
+        public float y;
+        public float z;
+        public float w;
+    }
+
     public struct Quaternion
     {
         /// <summary>Kept as Euler angles in degrees: the stand-in only stores and combines rotations.</summary>

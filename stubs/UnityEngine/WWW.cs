@@ -37,6 +37,12 @@ namespace UnityEngine
 
         public string text { get { return done && data != null ? Encoding.UTF8.GetString(data) : string.Empty; } }
 
+        /// <summary>
+        /// No bundle format is stood in for: like Unity with data that is not a bundle, this is null
+        /// (the callers read it only after a request without error, which no run makes).
+        /// </summary>
+        public AssetBundle assetBundle { get { return null; } }
+
         public void Dispose()
         {
         }
