@@ -36,6 +36,7 @@ namespace UnityEngine
         internal object waitingFor;
         internal float resumeAt;
         internal int yieldFrame;
+        internal int yieldPass;
         internal bool finished;
 
         internal Coroutine() { }

@@ -6,8 +6,6 @@ namespace UnityEngine
 {
     public static class Debug
     {
-        internal static event Action<string, string, LogType> Logged;
-
         public static void Log(object message)
         {
             Write(message, LogType.Log);
@@ -31,7 +29,7 @@ namespace UnityEngine
         {
             string text = message == null ? "Null" : message.ToString();
             Console.WriteLine(type == LogType.Log ? text : type + ": " + text);
-            var logged = Logged;
+            var logged = Application.logCallback;
             if (logged != null) logged(text, Environment.StackTrace, type);
         }
     }

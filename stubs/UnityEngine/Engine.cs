@@ -23,6 +23,7 @@ namespace UnityEngine
         private static int building;
         private static bool inFrame;
         private static string pendingScene;
+        private static int pass;
 
         /// <summary>The name of the scene loaded last.</summary>
         public static string LoadedScene { get; private set; }
@@ -55,6 +56,7 @@ namespace UnityEngine
         public static void Step(float deltaTime)
         {
             inFrame = true;
+            Input.BeginFrame();
             Time.frameCount++;
             Time.unscaledDeltaTime = deltaTime;
             Time.deltaTime = deltaTime * Time.timeScale;
@@ -69,14 +71,15 @@ namespace UnityEngine
                     SendMessageTo(behaviour, "Start");
                 }
                 ResumeCoroutines(each => each.waitingFor is WaitForFixedUpdate);
-                foreach (var behaviour in LiveBehaviours()) SendMessageTo(behaviour, "Update");
+                foreach (var behaviour in LiveBehaviours().Where(started.Contains)) SendMessageTo(behaviour, "Update");
                 ResumeCoroutines(IsReadyInUpdate);
-                foreach (var behaviour in LiveBehaviours()) SendMessageTo(behaviour, "LateUpdate");
+                foreach (var behaviour in LiveBehaviours().Where(started.Contains)) SendMessageTo(behaviour, "LateUpdate");
                 ResumeCoroutines(each => each.waitingFor is WaitForEndOfFrame);
                 FlushDestroyQueue();
             }
             finally
             {
+                Input.EndFrame();
                 inFrame = false;
             }
             if (pendingScene != null)
@@ -115,6 +118,8 @@ namespace UnityEngine
             started.Clear();
             pendingScene = null;
             LoadedScene = null;
+            Input.Reset();
+            Application.logCallback = null;
             Time.time = 0f;
             Time.deltaTime = 0f;
             Time.unscaledDeltaTime = 0f;
@@ -382,11 +387,13 @@ namespace UnityEngine
             return true;
         }
 
+        /// <summary>Resumes the ready coroutines once each; those that yielded during this pass wait for the next.</summary>
         private static void ResumeCoroutines(Func<Coroutine, bool> ready)
         {
+            pass++;
             foreach (var coroutine in coroutines.ToList())
             {
-                if (coroutine.finished || !ready(coroutine)) continue;
+                if (coroutine.finished || coroutine.yieldPass == pass || !ready(coroutine)) continue;
                 Advance(coroutine);
             }
         }
@@ -426,15 +433,21 @@ namespace UnityEngine
                 }
                 coroutine.waitingFor = yielded;
                 coroutine.yieldFrame = Time.frameCount;
+                coroutine.yieldPass = pass;
                 if (yielded is WaitForSeconds) coroutine.resumeAt = Time.time + ((WaitForSeconds)yielded).seconds;
                 return;
             }
         }
 
+        /// <summary>Ends a coroutine; those waiting for it go on at once, as in Unity.</summary>
         private static void Finish(Coroutine coroutine)
         {
             coroutine.finished = true;
             coroutines.Remove(coroutine);
+            foreach (var waiting in coroutines.Where(each => each.waitingFor == coroutine).ToList())
+            {
+                if (!waiting.finished) Advance(waiting);
+            }
         }
 
         #endregion

@@ -77,8 +77,13 @@ namespace UnityEngine
             return (T)AddComponent(typeof(T));
         }
 
+        /// <summary>Adds the component after the components its RequireComponent attributes name, when missing.</summary>
         public Component AddComponent(Type componentType)
         {
+            foreach (RequireComponent each in componentType.GetCustomAttributes(typeof(RequireComponent), true))
+            {
+                if (GetComponent(each.requiredType) == null) AddComponent(each.requiredType);
+            }
             var component = (Component)Activator.CreateInstance(componentType, true);
             Attach(component);
             Engine.ComponentAdded(component);
