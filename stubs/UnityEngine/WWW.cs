@@ -39,7 +39,7 @@ namespace UnityEngine
 
         /// <summary>
         /// No bundle format is stood in for: like Unity with data that is not a bundle, this is null
-        /// (the callers read it only after a request without error, which no run makes).
+        /// (the callers read it only after a request without error; their bundle hosts do not resolve).
         /// </summary>
         public AssetBundle assetBundle { get { return null; } }
 
