@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using UnityEngine;
 
 namespace Tests
@@ -9,16 +10,21 @@ namespace Tests
     {
     }
 
+    /// <summary>Each test gets a fresh player and its own PlayerPrefs folder.</summary>
     public abstract class EngineTest : IDisposable
     {
+        protected readonly string Folder = Directory.CreateTempSubdirectory("lionrush").FullName;
+
         protected EngineTest()
         {
             Engine.Reset();
+            PlayerPrefs.Folder = Folder;
         }
 
         public virtual void Dispose()
         {
             Engine.Reset();
+            Directory.Delete(Folder, true);
         }
     }
 }
