@@ -1,5 +1,5 @@
-using System;
 #define LOG_LEVEL_DEBUG
+using System;
 
 using UnityEngine;
 using System.Collections;
