@@ -15,10 +15,10 @@ public enum LanguageType
 	Unknown = None,
 	[Descriptor("language_english")]
 	English = 1,
-	[Descriptor("language_spanish")]
-	Spanish = 2,
 	[Descriptor("language_hebrew")]
-	Hebrew = 3,
+	Hebrew = 2,
+	[Descriptor("language_spanish")]
+	Spanish = 3,
 	[Descriptor("language_portuguese")]
 	Portuguese = 4,
 	[Descriptor("language_french")]

@@ -7,14 +7,14 @@ namespace Drarevio.Game.LionRush {
 	/// secondary key the speech text key.
 	/// </summary>
 	public enum PowerUpNPCType {
-		[Descriptor("npc_doubleorb", "speech_doubleorb")]
-		DoubleOrb = (int)PowerUpTypes.DoubleCoin,
-		[Descriptor("npc_magnet", "speech_magnet")]
-		Magnet = (int)PowerUpTypes.CoinMagnet,
-		[Descriptor("npc_shield", "speech_shield")]
-		Shield = (int)PowerUpTypes.Invincibility,
-		[Descriptor("npc_speed", "speech_speed")]
-		Speed = (int)PowerUpTypes.SpeedIncrease,
+		[Descriptor("npc_doublecoin", "powerup_doublecoin")]
+		DoubleCoin = (int)PowerUpTypes.DoubleCoin,
+		[Descriptor("npc_coinmagnet", "powerup_coinmagnet")]
+		CoinMagnet = (int)PowerUpTypes.CoinMagnet,
+		[Descriptor("npc_invincibility", "powerup_invincibility")]
+		Invincibility = (int)PowerUpTypes.Invincibility,
+		[Descriptor("npc_speedincrease", "powerup_speedincrease")]
+		SpeedIncrease = (int)PowerUpTypes.SpeedIncrease,
 		None = (int)PowerUpTypes.None
 	}
 }

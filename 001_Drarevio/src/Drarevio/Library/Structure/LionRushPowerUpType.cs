@@ -6,9 +6,9 @@ namespace Drarevio.Library.Structure
 	/// </summary>
 	public enum LionRushPowerUpType
 	{
-		DoubleOrb = (int)PowerUpTypes.DoubleCoin,
-		Magnet = (int)PowerUpTypes.CoinMagnet,
-		Shield = (int)PowerUpTypes.Invincibility,
-		Speed = (int)PowerUpTypes.SpeedIncrease
+		DoubleCoin = (int)PowerUpTypes.DoubleCoin,
+		CoinMagnet = (int)PowerUpTypes.CoinMagnet,
+		Invincibility = (int)PowerUpTypes.Invincibility,
+		SpeedIncrease = (int)PowerUpTypes.SpeedIncrease
 	}
 }
