@@ -20,6 +20,17 @@ namespace UnityEngine
         {
             return new Vector2(a.x - b.x, a.y - b.y);
         }
+
+        /// <summary>Drops z, as Unity's conversion does.</summary>
+        public static implicit operator Vector2(Vector3 v)
+        {
+            return new Vector2(v.x, v.y);
+        }
+
+        public static implicit operator Vector3(Vector2 v)
+        {
+            return new Vector3(v.x, v.y, 0f);
+        }
     }
 
     public struct Vector3
