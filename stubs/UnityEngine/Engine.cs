@@ -226,15 +226,19 @@ namespace UnityEngine
             if (building == 0 && wasActive != gameObject.activeInHierarchy) Propagate(gameObject, !wasActive);
         }
 
+        /// <summary>Wakes or puts to sleep an object whose activeInHierarchy changed, and its children that are active themselves.</summary>
         private static void Propagate(GameObject gameObject, bool active)
         {
-            if (!gameObject.activeSelfValue || gameObject.destroyed) return;
+            if (gameObject.destroyed) return;
             foreach (var component in gameObject.components.ToList())
             {
                 if (active) Wake(component);
                 else Sleep(component);
             }
-            foreach (var child in gameObject.transform.children.ToList()) Propagate(child.gameObject, active);
+            foreach (var child in gameObject.transform.children.ToList())
+            {
+                if (child.gameObject.activeSelfValue) Propagate(child.gameObject, active);
+            }
         }
 
         private static void Sleep(Component component)

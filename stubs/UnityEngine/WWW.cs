@@ -12,6 +12,7 @@ namespace UnityEngine
     public sealed class WWW : IDisposable
     {
         private static readonly HttpClient client = new HttpClient();
+        private static int inFlight;
 
         private volatile bool done;
         private byte[] data;
@@ -26,8 +27,12 @@ namespace UnityEngine
         public WWW(string url, byte[] postData, Dictionary<string, string> headers)
         {
             this.url = url;
+            System.Threading.Interlocked.Increment(ref inFlight);
             Task.Run(() => Fetch(postData, headers));
         }
+
+        /// <summary>Requests not done yet; the start waits for them between frames, so that runs repeat.</summary>
+        public static int InFlight { get { return inFlight; } }
 
         public bool isDone { get { return done; } }
 
@@ -82,6 +87,7 @@ namespace UnityEngine
             finally
             {
                 done = true;
+                System.Threading.Interlocked.Decrement(ref inFlight);
             }
         }
     }

@@ -21,6 +21,7 @@ public class UniWebView : MonoBehaviour
     public delegate bool WebViewShouldCloseDelegate(UniWebView webView);
 
     private const int MaxRedirects = 10;
+    private static int inFlight;
 
     public event LoadCompleteDelegate OnLoadComplete;
     public event LoadBeginDelegate OnLoadBegin;
@@ -65,8 +66,12 @@ public class UniWebView : MonoBehaviour
         var cancel = loading = new CancellationTokenSource();
         raised.Enqueue(() => { if (OnLoadBegin != null) OnLoadBegin(this, address); });
         var jar = cookies;
-        Task.Run(() => Fetch(address, headers, jar, cancel.Token));
+        Interlocked.Increment(ref inFlight);
+        Task.Run(() => Fetch(address, headers, jar, cancel.Token)).ContinueWith(_ => Interlocked.Decrement(ref inFlight));
     }
+
+    /// <summary>Loads whose outcome is not queued yet; the start waits for them between frames, so that runs repeat.</summary>
+    public static int InFlight { get { return inFlight; } }
 
     private async Task Fetch(string address, Dictionary<string, string> headers, CookieContainer jar, CancellationToken token)
     {
