@@ -80,7 +80,7 @@ namespace GameStart
         /// Lets that much game time pass. A frame waits first for the requests under way in the
         /// background (portal, web view, downloads), so a run takes the same frames every time.
         /// </summary>
-        public static void Wait(float seconds)
+        private static void Wait(float seconds)
         {
             int frames = Math.Max(1, (int)Math.Ceiling(seconds / Engine.FrameStep - 1e-4));
             for (int i = 0; i < frames; i++)
@@ -97,7 +97,7 @@ namespace GameStart
         /// The panels on screen with what they draw: labels' text, sprites, buttons (in brackets),
         /// toggles and bars; then the cutscenes playing.
         /// </summary>
-        public static string Screen()
+        private static string Screen()
         {
             var screen = new StringBuilder();
             foreach (var panel in UIRoot.list.SelectMany(root => root.GetComponentsInChildren<UIPanel>()).Where(each => Shown(each.gameObject)))
@@ -127,23 +127,24 @@ namespace GameStart
             }
         }
 
+        /// <summary>What the object draws itself, or null when it draws nothing.</summary>
         private static string Describe(GameObject item)
         {
             var label = item.GetComponent<UILabel>();
             var sprite = item.GetComponent<UISprite>();
             var bar = item.GetComponent<UIProgressBar>();
             var toggle = item.GetComponent<UIToggle>();
-            bool button = item.GetComponent<UIButton>() != null || toggle != null;
-            var text = new StringBuilder(button ? "[" + item.name + "]" : item.name);
-            if (toggle != null) text.Append(toggle.value ? " (on)" : " (off)");
+            var drawn = new StringBuilder();
+            if (toggle != null) drawn.Append(toggle.value ? " (on)" : " (off)");
             if (sprite != null && sprite.enabled && !string.IsNullOrEmpty(sprite.spriteName))
             {
-                text.Append(" <" + sprite.spriteName + ">");
-                if (sprite.width != 100) text.Append(" " + sprite.width + "px");
+                drawn.Append(" <" + sprite.spriteName + ">");
+                if (sprite.width != 100) drawn.Append(" " + sprite.width + "px");
             }
-            if (label != null && label.enabled && !string.IsNullOrEmpty(label.text)) text.Append(": " + label.text);
-            if (bar != null) text.Append(" " + Mathf.RoundToInt(bar.value * 100f) + "%");
-            return text.Length > item.name.Length + (button ? 2 : 0) || button ? text.ToString() : null;
+            if (label != null && label.enabled && !string.IsNullOrEmpty(label.text)) drawn.Append(": " + label.text);
+            if (bar != null) drawn.Append(" " + Mathf.RoundToInt(bar.value * 100f) + "%");
+            if (item.GetComponent<UIButton>() != null || toggle != null) return "[" + item.name + "]" + drawn;
+            return drawn.Length > 0 ? item.name + drawn : null;
         }
 
         /// <summary>Drawn: active, at a size, inside a panel that is on.</summary>

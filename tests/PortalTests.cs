@@ -35,7 +35,7 @@ namespace Tests
             base.Dispose();
         }
 
-        private static int FreePort()
+        internal static int FreePort()
         {
             var probe = new TcpListener(IPAddress.Loopback, 0);
             probe.Start();

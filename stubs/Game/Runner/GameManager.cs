@@ -49,6 +49,7 @@ public class GameManager : MonoBehaviour
         IsRunning = true;
         IsPaused = false;
         InputController.instance.enabled = true;
+        GUIManager.instance.Toggle(true);
         if (!fromRestart && showTutorial) GUIManager.instance.showTutorial(true, TutorialType.GoodLuck);
     }
 

@@ -84,7 +84,8 @@ namespace Drarevio.Game.LionRush {
                     playDelegate();
                 }
                 else {
-                    stopDelegate();
+                    if(stopDelegate != null)
+                        stopDelegate();
                     playDelegate = VoidDelegate;
                     stopDelegate = VoidDelegate;
                 }
