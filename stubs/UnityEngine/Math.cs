@@ -20,6 +20,16 @@ namespace UnityEngine
         {
             return new Vector2(a.x - b.x, a.y - b.y);
         }
+
+        public static implicit operator Vector3(Vector2 v)
+        {
+            return new Vector3(v.x, v.y, 0f);
+        }
+
+        public static implicit operator Vector2(Vector3 v)
+        {
+            return new Vector2(v.x, v.y);
+        }
     }
 
     public struct Vector3
