@@ -27,11 +27,6 @@ public class ConnectionController : MonoBehaviour
     public const string PortalEndpointSetting = "PORTAL_ENDPOINT";
 
     /// <summary>
-    /// Milliseconds a portal request may take before it counts as timed out.
-    /// </summary>
-    const long RequestTimeout = 30000;
-
-    /// <summary>
     /// Milliseconds the reachability check waits for the portal host to accept a connection.
     /// </summary>
     const int ReachTimeout = 1000;
@@ -139,7 +134,7 @@ public class ConnectionController : MonoBehaviour
         string endpoint = ResolvePortalEndpoint();
 
         _portal = new PortalAPI();
-        _portal.Initialise(endpoint, RequestTimeout, true);
+        _portal.Initialise(endpoint, 0, true);
         _portal.OnException = (message, exception) => DrarevioDebug.LogError(message, exception.Message);
 
         // The login job is never queued: it only carries the secure headers for the login page.
