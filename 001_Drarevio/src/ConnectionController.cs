@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Net.Sockets;
-using Drarevio.Debug;
 using Drarevio.Game.LionRush;
 using Drarevio.Library.Data;
 using GameData.LionRush;
@@ -135,11 +134,11 @@ public class ConnectionController : MonoBehaviour
 
         _portal = new PortalAPI();
         _portal.Initialise(endpoint, 0, true);
-        _portal.OnException = (message, exception) => DrarevioDebug.LogError(message, exception.Message);
 
         // The login job is never queued: it only carries the secure headers for the login page.
         var login = _portal.GetLoginRequest(new LoginRequest { WorldID = MultiPlatformHelper.GetWorldId(), Platform = MultiPlatformHelper.GetPlatformId() });
 
+        // When the setting replaces the endpoint, the login page is taken from that host too.
         PortalCountry loginCountry = country;
         if (country == null || !string.Equals(endpoint, country.PortalEndpoint))
         {
