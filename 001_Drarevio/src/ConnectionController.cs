@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Net.Sockets;
-using Drarevio.Debug;
 using Drarevio.Game.LionRush;
 using Drarevio.Library.Data;
 using GameData.LionRush;
@@ -25,11 +24,6 @@ public class ConnectionController : MonoBehaviour
     /// the game service and the mobile login page alike.
     /// </summary>
     public const string PortalEndpointSetting = "PORTAL_ENDPOINT";
-
-    /// <summary>
-    /// Milliseconds a portal request may take before it counts as timed out.
-    /// </summary>
-    const long RequestTimeout = 30000;
 
     /// <summary>
     /// Milliseconds the reachability check waits for the portal host to accept a connection.
@@ -139,12 +133,12 @@ public class ConnectionController : MonoBehaviour
         string endpoint = ResolvePortalEndpoint();
 
         _portal = new PortalAPI();
-        _portal.Initialise(endpoint, RequestTimeout, true);
-        _portal.OnException = (message, exception) => DrarevioDebug.LogError(message, exception.Message);
+        _portal.Initialise(endpoint, 0, true);
 
         // The login job is never queued: it only carries the secure headers for the login page.
         var login = _portal.GetLoginRequest(new LoginRequest { WorldID = MultiPlatformHelper.GetWorldId(), Platform = MultiPlatformHelper.GetPlatformId() });
 
+        // When the setting replaces the endpoint, the login page is taken from that host too.
         PortalCountry loginCountry = country;
         if (country == null || !string.Equals(endpoint, country.PortalEndpoint))
         {

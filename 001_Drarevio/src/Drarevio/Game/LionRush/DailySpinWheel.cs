@@ -57,8 +57,8 @@ namespace Drarevio.Game.LionRush
             DailySpinBonusSlot slot = slots[random.Next(slots.Length)];
             GivePrize(slot);
 
-            AnalyticsManager.TrackSpunWheel(slot.Bonus.GetDescriptor().Description);
             BonusConfirm.Show(slot, () => spinning = false);
+            AnalyticsManager.TrackSpunWheel(slot.Bonus.GetDescriptor().Description);
         }
 
         private int GetPrice()
