@@ -47,18 +47,24 @@ namespace GameStart
                     case "wait": Wait(float.Parse(argument, CultureInfo.InvariantCulture)); break;
                     case "screen": output.Write(Screen()); break;
                     case "key": Input.PressKey(Parse<KeyCode>(argument)); break;
-                    case "orb": GameManager.instance.CollectOrb(); break;
-                    case "powerup": GameManager.instance.ActivatePowerUp(Parse<PowerUpTypes>(argument)); break;
-                    case "crash": GameManager.instance.Crash(Parse<GameOverType>(argument)); break;
+                    case "orb": Runner().CollectOrb(); break;
+                    case "powerup": Runner().ActivatePowerUp(Parse<PowerUpTypes>(argument)); break;
+                    case "crash": Runner().Crash(Parse<GameOverType>(argument)); break;
                     case "quit": return false;
                     default: output.WriteLine(Help); break;
                 }
             }
-            catch (Exception exception) when (exception is FormatException || exception is ArgumentException || exception is NullReferenceException)
+            catch (Exception exception)
             {
                 output.WriteLine("cannot do '{0}': {1}", line.Trim(), exception.Message);
             }
             return true;
+        }
+
+        private static GameManager Runner()
+        {
+            if (GameManager.instance == null) throw new InvalidOperationException("the game has not loaded yet");
+            return GameManager.instance;
         }
 
         private static T Parse<T>(string name) where T : struct
