@@ -253,7 +253,6 @@ namespace GameStart
             controller.MultiplierObject = Node("Multiplier", left);
             controller.MultiplierCount = Label("MultiplierCount", controller.MultiplierObject);
             controller.ReviveTokenObject = Node("ReviveToken", left);
-            Sprite("ReviveTokenIcon", controller.ReviveTokenObject, "100heart_icon");
             controller.ReviveTokenCount = Label("ReviveTokenCount", controller.ReviveTokenObject);
             var right = Node("TopRight", controller.HUDTop);
             controller.TopRightMenuAnimator = Tween(right);
