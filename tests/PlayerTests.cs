@@ -36,6 +36,7 @@ namespace Tests
             start.Environment["UNITY_PLAYERPREFS_DIR"] = folder;
             start.Environment["PORTAL_PORT"] = PortalTests.FreePort().ToString();
             start.Environment.Remove("PORTAL_ENDPOINT");
+            start.Environment.Remove("PORTAL_DATA");
             using (var player = Process.Start(start))
             {
                 player.StandardInput.Write(script + "\nquit\n");
