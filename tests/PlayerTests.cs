@@ -122,6 +122,18 @@ namespace Tests
         }
 
         [Fact]
+        public void AGuestWhoSignsInFromTheScoreSummaryComesBackToItWithTheRunSaved()
+        {
+            var run = Play(Start + "tap Guest\nwait 3\ntap Options\nwait 2\ntap Tutorial\nwait 1\ntap Back\nwait 2\ntap Play\nwait 3\norb\n" +
+                "crash Pit\nwait 2\ntap NoThanks\nwait 14\nscreen\ntap PopupOption0\nwait 10\nscreen");
+            Assert.Contains("Message: Sign in to save your score?", run.Screens[0]);
+            Assert.Contains("login_ok", run.All);
+            Assert.Contains("== ScoreSummary", run.Screens[1]);
+            Assert.Contains("== PlayMenu", run.Screens[1]);
+            Assert.Contains("Progress saved", run.All);
+        }
+
+        [Fact]
         public void OptionsTakeEffectAtOnceAndStayAfterARestartSigningOutLeavesAGuest()
         {
             var run = Play(Start + "tap SignIn\nwait 3\ntap Options\nwait 2\nscreen\ntap Music\ntap SFX\ntap Tutorial\ntap Graphics\nwait 1\nscreen\n" +

@@ -40,14 +40,18 @@ namespace UnityEngine
             for (int i = 0; i < frames; i++) Step(FrameStep);
         }
 
-        /// <summary>Runs frames until the condition holds, at most for the given real time; returns the condition.</summary>
+        /// <summary>
+        /// Runs frames until the condition holds, at most for the given game time; returns the
+        /// condition. Before each frame it waits, in real time, for the requests in flight.
+        /// </summary>
         public static bool RunUntil(Func<bool> condition, float maxSeconds)
         {
             for (float elapsed = 0f; !condition(); elapsed += FrameStep)
             {
                 if (elapsed >= maxSeconds) return false;
+                var waited = System.Diagnostics.Stopwatch.StartNew();
+                while (WWW.InFlight > 0 && waited.Elapsed.TotalSeconds < 30) System.Threading.Thread.Sleep(1);
                 Step(FrameStep);
-                if (coroutines.Any(each => each.waitingFor is WWW && !((WWW)each.waitingFor).isDone)) System.Threading.Thread.Sleep(1);
             }
             return true;
         }

@@ -6,8 +6,8 @@ namespace Drarevio.Game.LionRush
 
     /// <summary>
     /// Signs in to the portal, then fetches the player's world progress and syncs the local cache
-    /// with it. Leaves by LoginSuccess, or by LoginFailure when either step fails; where each
-    /// leads is up to the scene's transitions.
+    /// with it. Entered from the sign-in screen it leaves by LoginSuccess, or by LoginFailure when
+    /// either step fails; entered from a menu it goes back there by Previous either way.
     /// </summary>
     public class GameStateAuthenticationLogin : GameStateBehaviourBase
     {
@@ -39,7 +39,7 @@ namespace Drarevio.Game.LionRush
             if (!string.IsNullOrEmpty(message))
             {
                 Debug.LogWarning("Sign-in failed:", message);
-                GameMessageHelper.SendFSMTransitionEvent(GameTransitionEvent.LoginFailure);
+                Leave(false);
                 return;
             }
 
@@ -50,7 +50,25 @@ namespace Drarevio.Game.LionRush
 
         private void OnWorldProgressSynced(bool success)
         {
-            GameMessageHelper.SendFSMTransitionEvent(success ? GameTransitionEvent.LoginSuccess : GameTransitionEvent.LoginFailure);
+            Leave(success);
+        }
+
+        /// <summary>
+        /// Several menus send AttemptLogin, so the way back is mapped to the state this one was
+        /// entered from.
+        /// </summary>
+        private void Leave(bool success)
+        {
+            string previous = StateAccessor.StateObject.PreviousStateID;
+            if (string.IsNullOrEmpty(previous) || previous == GameState.AuthenticationModeSelection.ToString())
+            {
+                GameMessageHelper.SendFSMTransitionEvent(success ? GameTransitionEvent.LoginSuccess : GameTransitionEvent.LoginFailure);
+                return;
+            }
+
+            StateAccessor.StateObject.RemoveTransition(GameTransitionEvent.Previous.ToString());
+            StateAccessor.StateObject.AddTransition(GameTransitionEvent.Previous.ToString(), previous);
+            GameMessageHelper.SendFSMTransitionEvent(GameTransitionEvent.Previous);
         }
     }
 }
