@@ -25,7 +25,7 @@ namespace Tests
         }
 
         /// <summary>The output of the run, and each screen it showed.</summary>
-        private (string All, string[] Screens) Play(string script)
+        private (string All, string[] Screens) Play(string script, string deviceLanguage = "English")
         {
             var start = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "Player.dll"))
             {
@@ -34,6 +34,7 @@ namespace Tests
                 UseShellExecute = false,
             };
             start.Environment["UNITY_PLAYERPREFS_DIR"] = folder;
+            start.Environment["UNITY_SYSTEM_LANGUAGE"] = deviceLanguage;
             start.Environment["PORTAL_PORT"] = PortalTests.FreePort().ToString();
             start.Environment.Remove("PORTAL_ENDPOINT");
             start.Environment.Remove("PORTAL_DATA");
@@ -53,11 +54,11 @@ namespace Tests
         }
 
         [Fact]
-        public void StartUpLoadsTheDataAndShowsLoadingTipsThenTheSignInChoice()
+        public void StartUpLoadsTheDataInTheDeviceLanguageAndShowsLoadingTipsThenTheSignInChoice()
         {
-            var run = Play("wait 1\nscreen\nwait 6\nscreen\nwait 6\nscreen");
-            Assert.Contains("Tip: Loading...", run.Screens[0]);
-            Assert.Matches("Tip: Tip: .+", run.Screens[1]);
+            var run = Play("wait 1\nscreen\nwait 6\nscreen\nwait 6\nscreen", "Hebrew");
+            Assert.Contains("Tip: טוען...", run.Screens[0]);
+            Assert.Matches("Tip: טיפ: .+", run.Screens[1]);
             Assert.Contains("Bar <loading_bar>", run.Screens[1]);
             Assert.Contains("[Guest]", run.Screens[2]);
             Assert.Contains("[SignIn]", run.Screens[2]);
