@@ -3,6 +3,7 @@ using System.Collections;
 using System.IO;
 using System.Linq;
 using Drarevio.Library.Data;
+using Drarevio.Library.Event;
 using UnityEngine;
 
 namespace Tests
@@ -11,6 +12,19 @@ namespace Tests
     public static class GameDataFixture
     {
         private static bool loaded;
+
+        /// <summary>What the Game scene's Init has set up before a run: data, message loop, local cache, quests.</summary>
+        public static void PrepareGame()
+        {
+            Load();
+            GameMessagePool.Instance.CreateMessagePool();
+            var runner = new GameObject("runner");
+            GameMessageLoop.Instance.Initialize(runner.AddComponent<Drarevio.Game.LionRush.GameRoot>());
+            runner.AddComponent<GameManager>();
+            Drarevio.Game.LionRush.GamePersistent.GetCacheInterface.InitializeLocalPersistent();
+            Drarevio.Game.LionRush.QuestTracker.Instance.Achievement = null;
+            Drarevio.Game.LionRush.QuestTracker.Instance.Initialize();
+        }
 
         public static void Load()
         {

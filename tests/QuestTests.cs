@@ -1,9 +1,7 @@
 using System.Linq;
 using Drarevio.Game.LionRush;
-using Drarevio.Library.Event;
 using GameData.LionRush;
 using Drarevio.Library.Data;
-using UnityEngine;
 using Xunit;
 
 namespace Tests
@@ -15,14 +13,7 @@ namespace Tests
 
         public QuestTests()
         {
-            GameDataFixture.Load();
-            GameMessagePool.Instance.CreateMessagePool();
-            var runner = new GameObject("runner");
-            GameMessageLoop.Instance.Initialize(runner.AddComponent<GameRoot>());
-            runner.AddComponent<GameManager>();
-            GamePersistent.GetCacheInterface.InitializeLocalPersistent();
-            tracker.Achievement = null;
-            tracker.Initialize();
+            GameDataFixture.PrepareGame();
         }
 
         private int Index(string questName)

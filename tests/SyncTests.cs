@@ -1,0 +1,96 @@
+using System;
+using System.Net.Http;
+using Drarevio.Game.LionRush;
+using Portal;
+using UnityEngine;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>The sign-in state's world-progress sync against the portal stand-in.</summary>
+    [Collection("Engine")]
+    public class SyncTests : EngineTest
+    {
+        private readonly PortalServer server = new PortalServer();
+        private readonly string endpoint = "http://127.0.0.1:" + PortalTests.FreePort();
+
+        public SyncTests()
+        {
+            server.Start(new Uri(endpoint).Port);
+            Environment.SetEnvironmentVariable(ConnectionController.PortalEndpointSetting, endpoint);
+            GameDataFixture.PrepareGame();
+        }
+
+        public override void Dispose()
+        {
+            server.Stop();
+            Environment.SetEnvironmentVariable(ConnectionController.PortalEndpointSetting, null);
+            base.Dispose();
+        }
+
+        /// <summary>A GameRoot whose first state signs in, leaving to CharacterSelectionIntro or AuthenticationModeSelection.</summary>
+        private GameState SignIn(string playerId)
+        {
+            Engine.Reset();
+            GamePersistent.GetCacheInterface.PlayerProfile.PlayerID = playerId;
+            var earlier = GameRoot.GameFSM;
+            Engine.Build(() =>
+            {
+                var root = new GameObject("GameRoot").AddComponent<GameRoot>();
+                root.InitialState = State<GameStateAuthenticationLogin>(root, GameState.AuthenticationLogin);
+                Transition(root.InitialState, GameTransitionEvent.LoginSuccess, GameState.CharacterSelectionIntro);
+                Transition(root.InitialState, GameTransitionEvent.LoginFailure, GameState.AuthenticationModeSelection);
+                State<GameStateAuthenticationRegister>(root, GameState.CharacterSelectionIntro);
+                State<GameStateAuthenticationRegister>(root, GameState.AuthenticationModeSelection);
+            });
+            Engine.RunUntil(() => GameRoot.GameFSM != earlier && GameRoot.GameFSM.CurentStateID != GameState.AuthenticationLogin.ToString(), 60f);
+            return (GameState)Enum.Parse(typeof(GameState), GameRoot.GameFSM.CurentStateID);
+        }
+
+        private static GameStateBehaviourBase State<T>(GameRoot root, GameState id) where T : GameStateBehaviourBase
+        {
+            var state = new GameObject(id.ToString());
+            state.transform.parent = root.transform;
+            var behaviour = state.AddComponent<T>();
+            behaviour.GameStateID = id;
+            return behaviour;
+        }
+
+        private static void Transition(GameStateBehaviourBase state, GameTransitionEvent transitionEvent, GameState next)
+        {
+            var record = state.gameObject.AddComponent<FiniteStateTransitionObject>();
+            record.TransitionEventID = transitionEvent;
+            record.NextStateID = next;
+        }
+
+        [Fact]
+        public void AFirstSignInSeedsThePortalAndALaterOneOnAnotherDeviceGetsItBack()
+        {
+            var web = new HttpClient(new HttpClientHandler { AllowAutoRedirect = false });
+            string playerId = web.GetAsync(endpoint + "/secure/m-login.aspx?gameid=16").Result.Headers.Location.Query.Substring("?playerId=".Length);
+            var cache = GamePersistent.GetCacheInterface;
+            cache.PlayerProfile.Score = 900;
+            cache.Stats.TotalSteps = 300;
+            cache.Stats.TotalCoins = 42;
+
+            Assert.Equal(GameState.CharacterSelectionIntro, SignIn(playerId));
+            Assert.Equal(42, cache.PlayerProfile.TreasurePoint);
+            Engine.Run(1f);
+
+            PlayerPrefs.Folder = System.IO.Directory.CreateTempSubdirectory("device").FullName;
+            cache.InitializeLocalPersistent();
+            Assert.Equal(GameState.CharacterSelectionIntro, SignIn(playerId));
+            Assert.True(ConnectionController.Instance.IsUserSignedIn);
+            Assert.Equal(900, cache.PlayerProfile.Score);
+            Assert.Equal(300, cache.Stats.TotalSteps);
+            Assert.Equal(42, cache.PlayerProfile.TreasurePoint);
+        }
+
+        [Fact]
+        public void SignInOfAPlayerThePortalDoesNotKnowFails()
+        {
+            Assert.Equal(GameState.AuthenticationModeSelection, SignIn("nobody"));
+            Assert.False(ConnectionController.Instance.IsUserSignedIn);
+        }
+    }
+}
