@@ -21,9 +21,8 @@ namespace Drarevio.Game.LionRush {
             Fader = fader;
             audioPool = pool;
             VoidDelegate = () => { return; };
-            // stopDelegate stays null until ToggleOption is first set, so Stop or Pause(true)
-            // before Toggle would throw.
             playDelegate = Play;
+            stopDelegate = Stop;
         }
 
         #region Interface Members
@@ -84,8 +83,7 @@ namespace Drarevio.Game.LionRush {
                     playDelegate();
                 }
                 else {
-                    if(stopDelegate != null)
-                        stopDelegate();
+                    stopDelegate();
                     playDelegate = VoidDelegate;
                     stopDelegate = VoidDelegate;
                 }
