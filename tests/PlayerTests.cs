@@ -68,7 +68,7 @@ namespace Tests
         public void AGuestPicksLeenaAndRunsCollectingOrbsAndPowerUpsCompletingAQuestPausingOnTheWay()
         {
             var run = Play(Start + "tap Guest\nwait 3\nscreen\ntap ScrollLeft\nwait 1\nscreen\ntap Play\nwait 3\norb\norb\norb\n" +
-                "powerup CoinMagnet\nwait 1\npowerup CoinMagnet\nwait 1\npowerup CoinMagnet\nwait 1\nscreen\nkey P\nwait 1\nscreen\ntap Continue\nwait 1\nscreen\nwait 1\nscreen");
+                "powerup CoinMagnet\nwait 1\npowerup CoinMagnet\nwait 1\npowerup CoinMagnet\nwait 1\nscreen\nkey P\nwait 1\nscreen\ntap Continue\nwait 1\nscreen\nwait 1\nscreen\nwait 20");
             // guest
             Assert.Contains("Message: You are playing as a guest", run.Screens[0]);
             Assert.Contains("sendEvent(\"Player\", \"Played as Guest\"", run.All);
@@ -86,8 +86,9 @@ namespace Tests
             Assert.DoesNotContain("[PauseButton]", run.Screens[3]);
             Assert.DoesNotContain("== PauseGame", run.Screens[4]);
             Assert.True(Number(run.Screens[5], "Steps") > Number(run.Screens[4], "Steps"));
-            // analytics
+            // analytics, and the jump to the next section
             Assert.Contains("sendScreen(\"Run: Magic Forest\")", run.All);
+            Assert.Contains("sendScreen(\"Run: Snakella's Cave\")", run.All);
         }
 
         [Fact]

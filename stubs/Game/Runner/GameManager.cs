@@ -1,6 +1,7 @@
 // Stand-in for the infinite-runner core's GameManager (outside code): starts, restarts, pauses and
 // revives a run as the game states ask. While a run goes on, the distance covered each frame goes to
-// the game's IDataManager; the start (player/) feeds the runner's input: an orb, a power-up, a crash.
+// the game's IDataManager, and at the end of each section the ThemeTransition cutscene jumps to the
+// next one; the start (player/) feeds the runner's input: an orb, a power-up, a crash.
 using System.Collections;
 using UnityEngine;
 using Drarevio.Game.LionRush;
@@ -20,6 +21,10 @@ public class GameManager : MonoBehaviour
     public float PowerUpLength = 5f;
     /// <summary>How long the death cutscene plays before it ends.</summary>
     public float DeathDuration = 1f;
+    /// <summary>Metres of a section before the jump to the next one.</summary>
+    public float SectionLength = 200f;
+
+    private float sectionDistance;
 
     public bool showTutorial { get; private set; }
     public bool IsRunning { get; private set; }
@@ -58,6 +63,7 @@ public class GameManager : MonoBehaviour
     {
         IsRunning = false;
         IsPaused = false;
+        sectionDistance = 0f;
         DataManager.Reset();
         InfiniteObjectGenerator.instance.spawnObjectRun(false);
         PlayerController.instance.reset();
@@ -76,6 +82,10 @@ public class GameManager : MonoBehaviour
         float distance = Speed * Time.deltaTime;
         InfiniteObjectGenerator.instance.moveObjects(distance);
         DataManager.AddToScore(distance);
+        sectionDistance += distance;
+        if (sectionDistance < SectionLength) return;
+        sectionDistance = 0f;
+        CutSceneManager.Instance.SendEvent(CutsceneType.ThemeTransition, "jump");
     }
 
     public void CollectOrb()
