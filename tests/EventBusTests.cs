@@ -9,10 +9,6 @@ namespace Tests
     [Collection("Engine")]
     public class EventBusTests : EngineTest
     {
-        private class Runner : MonoBehaviour
-        {
-        }
-
         private readonly List<string> received = new List<string>();
 
         public EventBusTests()

@@ -8,6 +8,11 @@ using UnityEngine;
 
 namespace Tests
 {
+    /// <summary>Runs the coroutines of the message loop in tests.</summary>
+    public class Runner : MonoBehaviour
+    {
+    }
+
     /// <summary>Loads the game data files through the game's own loader, once: the tables are process-wide.</summary>
     public static class GameDataFixture
     {
@@ -19,7 +24,7 @@ namespace Tests
             Load();
             GameMessagePool.Instance.CreateMessagePool();
             var runner = new GameObject("runner");
-            GameMessageLoop.Instance.Initialize(runner.AddComponent<Drarevio.Game.LionRush.GameRoot>());
+            GameMessageLoop.Instance.Initialize(runner.AddComponent<Runner>());
             runner.AddComponent<GameManager>();
             Drarevio.Game.LionRush.GamePersistent.GetCacheInterface.InitializeLocalPersistent();
             Drarevio.Game.LionRush.QuestTracker.Instance.Achievement = null;

@@ -24,9 +24,14 @@ namespace Tests
         public PortalTests()
         {
             server.Start(new Uri(endpoint).Port);
-            // Signed in as the web view does: the login page sends it on to uniwebview://login_ok?playerId=ID.
+            playerId = SignInThroughLoginPage(endpoint);
+        }
+
+        /// <summary>Signs a new player in as the web view does: the login page sends it on to uniwebview://login_ok?playerId=ID.</summary>
+        internal static string SignInThroughLoginPage(string endpoint)
+        {
             var web = new HttpClient(new HttpClientHandler { AllowAutoRedirect = false });
-            playerId = web.GetAsync(endpoint + "/secure/m-login.aspx?gameid=16").Result.Headers.Location.Query.Substring("?playerId=".Length);
+            return web.GetAsync(endpoint + "/secure/m-login.aspx?gameid=16").Result.Headers.Location.Query.Substring("?playerId=".Length);
         }
 
         public override void Dispose()

@@ -1,5 +1,4 @@
 using System;
-using System.Net.Http;
 using Drarevio.Game.LionRush;
 using Portal;
 using UnityEngine;
@@ -66,8 +65,7 @@ namespace Tests
         [Fact]
         public void AFirstSignInSeedsThePortalAndALaterOneOnAnotherDeviceGetsItBack()
         {
-            var web = new HttpClient(new HttpClientHandler { AllowAutoRedirect = false });
-            string playerId = web.GetAsync(endpoint + "/secure/m-login.aspx?gameid=16").Result.Headers.Location.Query.Substring("?playerId=".Length);
+            string playerId = PortalTests.SignInThroughLoginPage(endpoint);
             var cache = GamePersistent.GetCacheInterface;
             cache.PlayerProfile.Score = 900;
             cache.Stats.TotalSteps = 300;
