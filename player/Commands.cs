@@ -74,11 +74,16 @@ namespace GameStart
             throw new ArgumentException(typeof(T).Name + " is one of " + string.Join(", ", Enum.GetNames(typeof(T))));
         }
 
-        /// <summary>What NGUI's camera does when a finger lifts off a widget on screen.</summary>
+        /// <summary>
+        /// What NGUI's camera does when a finger lifts off a widget on screen; of the shown objects
+        /// of that name, one that takes a tap (button, toggle, listener) comes before a plain label.
+        /// </summary>
         private void Tap(string name)
         {
             var target = UIRoot.list.SelectMany(root => root.GetComponentsInChildren<Transform>()).Select(each => each.gameObject)
-                .FirstOrDefault(each => each.name == name && Shown(each));
+                .Where(each => each.name == name && Shown(each))
+                .OrderBy(each => each.GetComponent<UIButton>() != null || each.GetComponent<UIToggle>() != null || each.GetComponent<UIEventListener>() != null ? 0 : 1)
+                .FirstOrDefault();
             output.WriteLine(target != null && UICamera.Tap(target) ? "tapped " + name : "nothing to tap named " + name);
         }
 
