@@ -316,12 +316,14 @@ namespace GameStart
         private static void BuildOptions(GameObject ui)
         {
             var panel = Presented(ui, GameMessageKey.Options);
-            var display = panel.gameObject.AddComponent<OptionToggleDisplay>();
+            // The options are switched on each time the screen opens, so the display draws the saved options then (OnEnable).
+            var content = Grouped(panel.gameObject, GameMessageKey.Options, "OptionList");
+            var display = content.AddComponent<OptionToggleDisplay>();
             display.OptionIcons = new List<UISprite>();
             foreach (var option in new[] { GameMessageParameterKey.OptionsMusic, GameMessageParameterKey.OptionsSFX, GameMessageParameterKey.OptionsToggleTutorial,
                 GameMessageParameterKey.OptionsGraphics, GameMessageParameterKey.OptionsLanguage, GameMessageParameterKey.OptionsLogin })
             {
-                var button = Button(option.ToString().Replace("Options", string.Empty).Replace("Toggle", string.Empty), panel.gameObject, null);
+                var button = Button(option.ToString().Replace("Options", string.Empty).Replace("Toggle", string.Empty), content, null);
                 var view = button.gameObject.AddComponent<OptionView>();
                 view.MessageID = GameMessageKey.Options;
                 view.MessageContent = option;
@@ -333,8 +335,8 @@ namespace GameStart
                 }
                 display.OptionIcons.Add(button.gameObject.AddComponent<UISprite>());
             }
-            display.LoginTitle = Text("LoginTitle", panel.gameObject);
-            display.LoginDescription = Text("LoginDescription", panel.gameObject);
+            display.LoginTitle = Text("LoginTitle", content);
+            display.LoginDescription = Text("LoginDescription", content);
             BackButton(panel);
         }
 

@@ -127,12 +127,14 @@ namespace Tests
         public void AGuestWhoSignsInFromTheScoreSummaryComesBackToItWithTheRunSaved()
         {
             var run = Play(Start + "tap Guest\nwait 3\ntap Options\nwait 2\ntap Tutorial\nwait 1\ntap Back\nwait 2\ntap Play\nwait 3\norb\n" +
-                "crash Pit\nwait 2\ntap NoThanks\nwait 14\nscreen\ntap PopupOption0\nwait 10\nscreen");
+                "crash Pit\nwait 2\ntap NoThanks\nwait 14\nscreen\ntap PopupOption0\nwait 10\nscreen\ntap Progress\nwait 2\ntap StatsTab\nwait 1\nscreen");
             Assert.Contains("Message: Sign in to save your score?", run.Screens[0]);
             Assert.Contains("login_ok", run.All);
             Assert.Contains("== ScoreSummary", run.Screens[1]);
             Assert.Contains("== PlayMenu", run.Screens[1]);
             Assert.Contains("Progress saved", run.All);
+            // the summary's Progress button, and the run counted once in the lifetime stats
+            Assert.Equal(Number(run.Screens[1], "Steps"), Number(run.Screens[2], "TotalSteps"));
         }
 
         [Fact]
@@ -141,6 +143,7 @@ namespace Tests
             var run = Play(Start + "tap SignIn\nwait 3\ntap Options\nwait 2\nscreen\ntap Music\ntap SFX\ntap Tutorial\ntap Graphics\nwait 1\nscreen\n" +
                 "tap Language\nwait 1\nscreen\ntap Language\nwait 1\ntap Language\nwait 1\ntap Login\nwait 1\nscreen\ntap PopupOption0\nwait 1\nscreen\ntap Back\nwait 2");
             Assert.Contains("[Music] <80music_icon>", run.Screens[0]);
+            Assert.Contains("[Login] <80logout_icon>", run.Screens[0]);
             Assert.Contains("[Music] <80music_icon-grey>", run.Screens[1]);
             Assert.Contains("[SFX] <80sfx_icon-grey>", run.Screens[1]);
             Assert.Contains("[Tutorial] <80tutorial_icon-grey>", run.Screens[1]);

@@ -208,6 +208,10 @@ public class ConnectionController : MonoBehaviour
             if (string.IsNullOrEmpty(error))
             {
                 Progress = progress;
+                // Signed in now: the options' login entry says so from here on.
+                OptionsData options = GamePersistent.GetCacheInterface.Options;
+                options.OptionLogin = true;
+                GamePersistent.GetCacheInterface.SetCache(CacheType.Options, options);
             }
             onComplete(progress, error);
         }));

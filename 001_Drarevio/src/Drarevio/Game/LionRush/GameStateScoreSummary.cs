@@ -54,9 +54,11 @@ namespace Drarevio.Game.LionRush
                 delegateScoreSummaryUpdate = DelegateUpdateWithSuggestion;
             }
 
-            // Called on both paths, so game-over runs on every entry, including a return from
-            // login.
-            GamePersistent.GetDataManagerInterface.GameOver();
+            // Called on both paths, but not again on a return from login: the run is counted once.
+            if (!StateAccessor.StateObject.PreviousStateID.Equals(GameState.AuthenticationLogin.Name()))
+            {
+                GamePersistent.GetDataManagerInterface.GameOver();
+            }
             yield return null;
         }
         public override IEnumerator OnLeave(string state, float timeStamp)
