@@ -85,6 +85,27 @@ namespace Tests
         }
 
         [Fact]
+        public void AnUploadWhileThePortalIsGoneAnswersFalseOnceAndKeepsItsDeltaForTheNextTry()
+        {
+            Assert.Equal(GameState.CharacterSelectionIntro, SignIn(PortalTests.SignInThroughLoginPage(endpoint)));
+            Engine.Run(1f);
+            server.Stop();
+            // The score summary shows its menu, and the wheel takes the next tap, on this answer.
+            var answers = new System.Collections.Generic.List<bool>();
+            Assert.True(GamePersistent.GetServerCacheInterface.TrySetWorldProgress(7, answers.Add));
+            Assert.Equal(new[] { false }, answers);
+
+            server.Start(new Uri(endpoint).Port);
+            GamePersistent.GetServerCacheInterface.TrySetWorldProgress(0, answers.Add);
+            Engine.RunUntil(() => answers.Count == 2, 30f);
+            Assert.Equal(new[] { false, true }, answers);
+            int? treasure = null;
+            ConnectionController.Instance.RequestWorldProgress((progress, error) => treasure = progress.TreasurePoints);
+            Engine.RunUntil(() => treasure != null, 30f);
+            Assert.Equal(7, treasure);
+        }
+
+        [Fact]
         public void SignInOfAPlayerThePortalDoesNotKnowFails()
         {
             Assert.Equal(GameState.AuthenticationModeSelection, SignIn("nobody"));

@@ -605,6 +605,13 @@ namespace Drarevio.Game.LionRush
                                                                this.TreasurePointDelta
                                                                );	
             }
+            else if (this.SetCallback != null)
+            {
+                // Nothing is sent, so the delta stays for the next try and the caller hears of it once.
+                Action<bool> callback = this.SetCallback;
+                this.SetCallback = null;
+                callback(false);
+            }
         }
 
         string CompressString(string source)
