@@ -68,7 +68,7 @@ namespace Tests
         public void AGuestPicksLeenaAndRunsCollectingOrbsAndPowerUpsCompletingAQuestPausingOnTheWay()
         {
             var run = Play(Start + "tap Guest\nwait 3\nscreen\ntap ScrollLeft\nwait 1\nscreen\ntap Play\nwait 3\norb\norb\norb\n" +
-                "powerup CoinMagnet\nwait 1\npowerup CoinMagnet\nwait 1\npowerup CoinMagnet\nwait 1\nscreen\nkey P\nwait 1\nscreen\ntap Continue\nwait 1\nscreen\nwait 1\nscreen\nwait 20");
+                "powerup CoinMagnet\nwait 1\npowerup CoinMagnet\nwait 1\npowerup CoinMagnet\nwait 1\nscreen\nkey P\nwait 1\nscreen\ntap Continue\nwait 1\nscreen\nwait 1\nscreen\nwait 20\nscreen");
             // guest
             Assert.Contains("Message: You are playing as a guest", run.Screens[0]);
             Assert.Contains("sendEvent(\"Player\", \"Played as Guest\"", run.All);
@@ -81,6 +81,9 @@ namespace Tests
             Assert.Contains("PowerUp <npc_coinmagnet>", run.Screens[2]);
             Assert.Contains("Speech: Coin magnet!", run.Screens[2]);
             Assert.Contains("Message: Use the magnet 3 times", run.Screens[2]);
+            // a gesture hint of the tutorial; the power-up ends with its time
+            Assert.Matches("TutorialIcon <tutorial_[a-z]+>\n *TutorialText: .+\n *TutorialFinger", run.Screens[2]);
+            Assert.DoesNotContain("PowerUp <", run.Screens[6]);
             // pause and continue
             Assert.Contains("== PauseGame", run.Screens[3]);
             Assert.DoesNotContain("[PauseButton]", run.Screens[3]);

@@ -1,7 +1,9 @@
 // Stand-in for the infinite-runner core's GameManager (outside code): starts, restarts, pauses and
 // revives a run as the game states ask. While a run goes on, the distance covered each frame goes to
 // the game's IDataManager, and at the end of each section the ThemeTransition cutscene jumps to the
-// next one; the start (player/) feeds the runner's input: an orb, a power-up, a crash.
+// next one; with the tutorial on, a new run shows the HUD's hints in turn, a stretch of distance each;
+// a power-up lasts PowerUpLength of running time. The start (player/) feeds the runner's input: an
+// orb, a power-up, a crash.
 using System.Collections;
 using UnityEngine;
 using Drarevio.Game.LionRush;
@@ -23,8 +25,15 @@ public class GameManager : MonoBehaviour
     public float DeathDuration = 1f;
     /// <summary>Metres of a section before the jump to the next one.</summary>
     public float SectionLength = 200f;
+    /// <summary>Metres of a run each tutorial hint stays on screen.</summary>
+    public float TutorialStretch = 20f;
 
     private float sectionDistance;
+    /// <summary>The gesture hint on screen, none once GoodLuck shows; tutorialDistance: metres run since it showed.</summary>
+    private TutorialType? tutorialHint;
+    private float tutorialDistance;
+    private PowerUpTypes activePowerUp;
+    private float powerUpTimeLeft;
 
     public bool showTutorial { get; private set; }
     public bool IsRunning { get; private set; }
@@ -55,7 +64,23 @@ public class GameManager : MonoBehaviour
         IsPaused = false;
         InputController.instance.enabled = true;
         GUIManager.instance.Toggle(true);
-        if (!fromRestart && showTutorial) GUIManager.instance.showTutorial(true, TutorialType.GoodLuck);
+        if (!fromRestart && showTutorial) ShowTutorialHint(TutorialType.StrafeLeft);
+    }
+
+    /// <summary>Shows a hint of the tutorial; the gestures come in turn, GoodLuck last stays.</summary>
+    private void ShowTutorialHint(TutorialType hint)
+    {
+        tutorialHint = hint == TutorialType.GoodLuck ? (TutorialType?)null : hint;
+        tutorialDistance = 0f;
+        GUIManager.instance.showTutorial(true, hint);
+    }
+
+    /// <summary>The power-up's time is over, or the run ended: the HUD takes it off.</summary>
+    private void EndPowerUp()
+    {
+        if (powerUpTimeLeft <= 0f) return;
+        powerUpTimeLeft = 0f;
+        GUIManager.instance.activatePowerUp(activePowerUp, false, 0f);
     }
 
     /// <summary>Clears the run and the world; starts a new run when asked to.</summary>
@@ -64,6 +89,8 @@ public class GameManager : MonoBehaviour
         IsRunning = false;
         IsPaused = false;
         sectionDistance = 0f;
+        tutorialHint = null;
+        EndPowerUp();
         DataManager.Reset();
         InfiniteObjectGenerator.instance.spawnObjectRun(false);
         PlayerController.instance.reset();
@@ -82,6 +109,14 @@ public class GameManager : MonoBehaviour
         float distance = Speed * Time.deltaTime;
         InfiniteObjectGenerator.instance.moveObjects(distance);
         DataManager.AddToScore(distance);
+        if (powerUpTimeLeft > Time.deltaTime) powerUpTimeLeft -= Time.deltaTime;
+        else EndPowerUp();
+        tutorialDistance += distance;
+        if (tutorialHint != null && tutorialDistance >= TutorialStretch)
+        {
+            GUIManager.instance.showTutorial(false, tutorialHint.Value);
+            ShowTutorialHint(tutorialHint.Value + 1);
+        }
         sectionDistance += distance;
         if (sectionDistance < SectionLength) return;
         sectionDistance = 0f;
@@ -97,6 +132,8 @@ public class GameManager : MonoBehaviour
     {
         if (!IsRunning || IsPaused) return;
         GamePersistent.GetCacheInterface.CurrentStats.UpdateStats("ActivatePowerUp", powerUpType);
+        activePowerUp = powerUpType;
+        powerUpTimeLeft = PowerUpLength;
         GUIManager.instance.activatePowerUp(powerUpType, true, PowerUpLength);
     }
 
@@ -105,6 +142,7 @@ public class GameManager : MonoBehaviour
     {
         if (!IsRunning || IsPaused) return;
         IsRunning = false;
+        EndPowerUp();
         InputController.instance.enabled = false;
         DataManager.ObstacleCollision();
         GamePersistent.GetCacheInterface.CurrentStats.UpdateStats("Die", gameOverType);

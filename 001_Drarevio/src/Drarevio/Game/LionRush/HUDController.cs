@@ -309,6 +309,9 @@ namespace Drarevio.Game.LionRush
             }
             else
             {
+                // Turned back on after a GoodLuck of an earlier run hid them.
+                this.TutorialFinger.enabled = true;
+                this.TutorialIcon.gameObject.SetActive(true);
                 this.TutorialIcon.spriteName = tutorialType.GetDescriptor().SecondaryKey;
                 this.TutorialIcon.MakePixelPerfect();
 
