@@ -183,7 +183,7 @@ namespace Tests
         {
             var run = Play(Start + "tap Guest\nwait 3\ntap Spin\nwait 2\nscreen\ntap PopupOption1\nwait 1\ntap SpinWheel\nwait 2\nscreen\n" +
                 "tap Confirm\nwait 1\ntap Back\nwait 2\ntap Spin\nwait 2\nscreen");
-            Assert.Contains("Message: Sign in with your Lion Rush Online account?", run.Screens[0]);
+            Assert.Contains("Message: Sign in with your Online World account?", run.Screens[0]);
             Assert.Matches("Description: You won .+", run.Screens[1]);
             Assert.Contains("sendEvent(\"Player\", \"Spun Wheel\"", run.All);
             Assert.Matches("TimerText: 23:59:[0-9]{2}", run.Screens[2]);
