@@ -65,6 +65,9 @@ namespace Tests
         public void WebJobsStoreWorldProgressAddTheTreasureDeltaAndCipherFieldsOnTheWire()
         {
             var api = Api(endpoint);
+            var login = api.GetLoginRequest(new LoginRequest { WorldID = 16, Platform = "Android" });
+            Assert.Equal(JobState.Completed, login.State);
+            Assert.Contains("<Platform>Android</Platform>", (string)login.RawRequest);
             api.SetWorldProgress(Progress(1000, 30));
             var set = api.SetWorldProgress(Progress(98765, 12));
             var get = api.GetWorldProgress(new GetWorldProgressRequest { PlayerID = playerId, WorldID = 16 });
@@ -91,6 +94,8 @@ namespace Tests
             var profile = (GetPlayerProfileResponse)job.Response;
             Assert.Null(profile.Error);
             Assert.False(string.IsNullOrEmpty(profile.NickName));
+            Engine.Step(0.1f);
+            Assert.Null(GameObject.Find(job.Identifier));
         }
 
         [Fact]

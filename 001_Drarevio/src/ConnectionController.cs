@@ -135,7 +135,7 @@ public class ConnectionController : MonoBehaviour
         _portal = new PortalAPI();
         _portal.Initialise(endpoint, 0, true);
 
-        // The login job is never queued: it only carries the secure headers for the login page.
+        // The login job also carries the secure headers for the login page.
         var login = _portal.GetLoginRequest(new LoginRequest { WorldID = MultiPlatformHelper.GetWorldId(), Platform = MultiPlatformHelper.GetPlatformId() });
 
         // When the setting replaces the endpoint, the login page is taken from that host too.

@@ -57,7 +57,8 @@ namespace LionRush.PortalAPI
             var job = this.CreateJob();
 
             var requestIdentifier = request as IPortalRequestIdentifier;
-            job.Initialise(this.Endpoint, typeof(LoginResponse), requestIdentifier == null ? "Unknown" : requestIdentifier.Id, null, 0);
+            job.Initialise(this.Endpoint, typeof(LoginResponse), requestIdentifier == null ? "Unknown" : requestIdentifier.Id, request, this.Timeout);
+            base.AddJob(job);
             return job;
         }
 

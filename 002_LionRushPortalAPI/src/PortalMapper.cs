@@ -198,11 +198,11 @@ namespace LionRush.PortalAPI
                 return null;
             }
 
-            // Support nullable type
+            // Support nullable type: its value type is read by GetValue, which reads an empty element as null
             var dataTypeAsNullable = Nullable.GetUnderlyingType(dataType);
             if (dataTypeAsNullable != null)
             {
-                dataType = dataTypeAsNullable;
+                return this.GetValue(node, dataType, decrypt);
             }
 
             // Support class as primitive value

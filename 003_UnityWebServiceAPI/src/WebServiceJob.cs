@@ -82,6 +82,9 @@ namespace UnityWebServiceAPI
             // Transition to the executing state
             ChangeState(JobState.Executing);
 
+            // A listener may have aborted the job on its start.
+            if (State != JobState.Executing) return;
+
             // Start timing execution
             watch = Stopwatch.StartNew();
             

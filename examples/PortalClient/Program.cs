@@ -24,10 +24,7 @@ public static class Program
         var api = new PortalAPI();
         api.Initialise(endpoint);
 
-        // Login is not queued: its job is run directly.
-        PortalJob login = api.GetLoginRequest(new LoginRequest { WorldID = worldId, Platform = "Android" });
-        login.Execute();
-        Print(login);
+        Print(api.GetLoginRequest(new LoginRequest { WorldID = worldId, Platform = "Android" }));
         Print(api.GetPlayerProfile(new GetPlayerProfileRequest { PlayerID = playerId, WorldID = worldId, Platform = "Android" }));
         Print(api.SetWorldProgress(new SetWorldProgressRequest
         {

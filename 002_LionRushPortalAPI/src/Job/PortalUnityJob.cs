@@ -84,6 +84,9 @@ namespace LionRush.PortalAPI.Job
                     this.ProcessResponse(wwwRequest);
                 }
             }
+
+            // The request is over: its worker goes with it.
+            UnityEngine.Object.Destroy(this.worker.gameObject);
         }
 
         protected override void SendRequest()

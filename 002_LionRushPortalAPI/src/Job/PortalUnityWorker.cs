@@ -1,3 +1,6 @@
+using System;
+using System.Collections;
+
 using UnityEngine;
 
 namespace LionRush.PortalAPI.Job
@@ -8,6 +11,7 @@ namespace LionRush.PortalAPI.Job
         private PortalUnityJob job = null;
 
         private Coroutine coroutineWork = null;
+        private IEnumerator work = null;
 
         /// <summary>
         /// Create a worker game object
@@ -37,13 +41,20 @@ namespace LionRush.PortalAPI.Job
 
         public void StartWork()
         {
-            this.coroutineWork = this.StartCoroutine(this.job.DoWork());
+            this.work = this.job.DoWork();
+            this.coroutineWork = this.StartCoroutine(this.work);
         }
 
         public void StopWork()
         {
             if (this.coroutineWork != null) this.StopCoroutine(this.coroutineWork);
             this.coroutineWork = null;
+
+            // A stopped coroutine is not finished: disposing it ends its using blocks, which release the request.
+            if (this.work != null) ((IDisposable)this.work).Dispose();
+            this.work = null;
+
+            Destroy(this.gameObject);
         }
 
         #endregion

@@ -47,6 +47,12 @@ namespace LionRush.PortalAPI.Job
                 {
                     this.ChangeState(JobState.TimeOut);
                 }
+                else if (exception.Response is HttpWebResponse)
+                {
+                    // an error status: its code tells a timeout from a failure, and the response is closed below
+                    this.webResponse = (HttpWebResponse)exception.Response;
+                    this.ProcessWebResponse();
+                }
                 else
                 {
                     this.ChangeState(JobState.Failed);
