@@ -101,9 +101,8 @@ public class AnalyticsManager
                     foreach (var item in accounts)
                     {
                         var account = item.As<AnalyticsAccount>();
-                        // A null account is added if the item does not resolve, and reading its
-                        // TrackingId below would then throw.
-                        TrackingAccounts.Add(account);
+                        // An item that does not resolve to an account is skipped.
+                        if (account != null) TrackingAccounts.Add(account);
                     }
                 }
             }

@@ -31,9 +31,8 @@ public class FpsText : MonoBehaviour
 		// is below 1.
 		timeleft -= Time.deltaTime;
 
-		// deltaTime is already scaled by timeScale, so this is the real per-frame rate; at half
-		// speed with 20 ms frames, 0.5 / 0.01 = 50.
-		accum += Time.timeScale / Time.deltaTime;
+		// The real per-frame rate, whatever the timeScale; with 20 ms frames, 1 / 0.02 = 50.
+		accum += 1f / Time.unscaledDeltaTime;
 		++frames;
 		
 		// Interval ended - update GUI text and start new interval

@@ -17,8 +17,8 @@ public class GameStateLoading : Drarevio.Game.LionRush.GameStateBehaviourBase
     #region Framework
     public override IEnumerator OnEnter(string state, float timeStamp)
     {
-        // May be null when this object has no message controller; the readiness check then has
-        // nothing to read.
+        // May be null when this object has no message controller; the readiness check then does
+        // not wait for messages.
         _loadingMessage = GetComponent<LoadingMessagesController>();
 
         //if this script is attached to something that has not message related functionality
@@ -49,8 +49,7 @@ public class GameStateLoading : Drarevio.Game.LionRush.GameStateBehaviourBase
         //Load the next scene
         SceneLoader.SceneSourceType source = SceneLoader.SceneSourceType.BuiltIn;
 
-        // The last callback gates when the loaded scene appears; it reads _loadingMessage without
-        // a null check.
+        // The last callback gates when the loaded scene appears.
         SceneLoader.Load("Game",
             source,
             HandleSceneLoaded,
@@ -70,7 +69,7 @@ public class GameStateLoading : Drarevio.Game.LionRush.GameStateBehaviourBase
 
     bool CheckIfEnoughMessagesHaveBeenLoaded()
     {
-        return _loadingMessage.MessagesPresentedSoFar >= MINIMUM_AMOUNT_OF_MESSAGES_TO_SHOW_BEFORE_LOADING_NEXT_SCENE;
+        return _loadingMessage == null || _loadingMessage.MessagesPresentedSoFar >= MINIMUM_AMOUNT_OF_MESSAGES_TO_SHOW_BEFORE_LOADING_NEXT_SCENE;
     }
     #endregion
 

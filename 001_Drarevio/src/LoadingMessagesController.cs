@@ -106,11 +106,11 @@ public class LoadingMessagesController : DrarevioMonoBehaviour
 	}
 
 	/// <summary>
-	/// Despite its name this presents the next message at once; PauseInbetweenMessagesDuration is
-	/// never waited on here.
+	/// Waits PauseInbetweenMessagesDuration, then presents the next message.
 	/// </summary>
 	private IEnumerator PerformWaitThenShowMessage()
 	{
+		yield return new WaitForSeconds(PauseInbetweenMessagesDuration);
 		PresentNextMessage();
 		yield return null;
 	}

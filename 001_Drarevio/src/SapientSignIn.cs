@@ -59,11 +59,12 @@ public abstract class SapientSignIn
 				rtn.Error = status;
 		}
 
-		// Error is set only when playerId is null; the callback is cleared after it runs, so a
-		// later invocation only logs an error.
+		// Error is set only when playerId is null; the callback is cleared before it runs, so a
+		// later invocation only logs an error, and a new attempt made from inside it keeps its own.
 		rtn.PlayerId = ShouldUnEscapePlayerId ? Uri.UnescapeDataString(playerId) : playerId;
-		_callback(rtn);
+		var callback = _callback;
 		_callback = null;
+		callback(rtn);
 	}
 	
 	/// <summary>

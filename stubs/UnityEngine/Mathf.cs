@@ -46,21 +46,24 @@ namespace UnityEngine
             return from + (to - from) * t;
         }
 
+        public const float Infinity = float.PositiveInfinity;
+
         /// <summary>
         /// Moves current toward target like a critically damped spring that settles in about
-        /// smoothTime, over this frame's Time.deltaTime; velocity carries over between calls.
+        /// smoothTime, over the given deltaTime, by at most maxSpeed a second; velocity carries over
+        /// between calls.
         /// </summary>
-        public static float SmoothDamp(float current, float target, ref float currentVelocity, float smoothTime)
+        public static float SmoothDamp(float current, float target, ref float currentVelocity, float smoothTime, float maxSpeed, float deltaTime)
         {
-            float deltaTime = Time.deltaTime;
             if (deltaTime <= 0f) return current;
             float omega = 2f / Math.Max(0.0001f, smoothTime);
             float x = omega * deltaTime;
             float decay = 1f / (1f + x + 0.48f * x * x + 0.235f * x * x * x);
-            float offset = current - target;
+            float maxOffset = maxSpeed * Math.Max(0.0001f, smoothTime);
+            float offset = Math.Clamp(current - target, -maxOffset, maxOffset);
             float push = (currentVelocity + omega * offset) * deltaTime;
             currentVelocity = (currentVelocity - omega * push) * decay;
-            float result = target + (offset + push) * decay;
+            float result = current - offset + (offset + push) * decay;
             if ((target - current > 0f) == (result > target))
             {
                 result = target;

@@ -32,7 +32,7 @@ namespace Drarevio.Game.LionRush {
                 elapsedTime = Time.realtimeSinceStartup - startTime;
                 // The shared FadeVelocity is reset to zero at the start of each fade so that speed
                 // left over from an interrupted fade does not carry into the next.
-                player.Volume = Mathf.SmoothDamp(player.Volume, targetValue, ref FadeVelocity, FadeDuration);
+                player.Volume = Mathf.SmoothDamp(player.Volume, targetValue, ref FadeVelocity, FadeDuration, Mathf.Infinity, Time.unscaledDeltaTime);
                 if(elapsedTime >= FadeDuration) {
                     player.Volume = targetValue;
                     break;

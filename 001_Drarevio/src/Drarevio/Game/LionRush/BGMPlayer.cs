@@ -98,7 +98,6 @@ namespace Drarevio.Game.LionRush {
                 playerSource.volume = 0;
                 playerSource.Play();
             }
-            playerSource.Play();
             Fader.FadeIn(this, null);
         }
 

@@ -66,9 +66,9 @@ namespace Drarevio.Game.LionRush
 
         public void StopTimer()
         {
-            // String-based StopCoroutine only stops coroutines started by name. Countdown is
-            // started from an IEnumerator.
-            StopCoroutine("Countdown");
+            // Countdown is started from an IEnumerator, which a string-based StopCoroutine cannot
+            // stop; it is this component's only coroutine.
+            StopAllCoroutines();
             SpinCounter.Reset();
             return;
         }

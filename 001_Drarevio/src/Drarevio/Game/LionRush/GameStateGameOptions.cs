@@ -171,7 +171,7 @@ namespace Drarevio.Game.LionRush
 			message.AddData("OptionData", Settings);
             // OptionLogin is refreshed after the Settings object is attached but before the
             // message is sent, so receivers see the current sign-in state.
-            Settings.OptionLogin = ConnectionController.Instance.IsUserSignedIn;
+            Settings.OptionLogin = ConnectionController.Instance != null && ConnectionController.Instance.IsUserSignedIn;
 			GameMessenger.SendMessage(message);
 		}
 
