@@ -311,6 +311,12 @@ namespace Drarevio.Library.Localization
             }
           }
 
+          // The right-to-left character that ended the run is left for the for loop to add.
+          if (GetIsCharacterLeftToRight(characters[i]) == false)
+          {
+            i--;
+          }
+
           // The run is reversed as a unit, so "ab 12" becomes "21 ba". A single character needs no
           // reversal.
           if (tempSub.Length > 1)

@@ -1,0 +1,49 @@
+using System.Collections.Generic;
+using Drarevio.Game.LionRush;
+using Drarevio.Library.Localization;
+using UnityEngine;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>Texts, fonts and right-to-left handling of the localization, with Hebrew as the language.</summary>
+    [Collection("Engine")]
+    public class LocalizationTests : EngineTest
+    {
+        private readonly UIFont latin;
+        private readonly UIFont hebrew;
+
+        public LocalizationTests()
+        {
+            latin = Font(UIFont.ReadDirection.LTR);
+            hebrew = Font(UIFont.ReadDirection.RTL);
+            GameDataFixture.Load();
+            LocalizationDatabase.Instance.LoadDatabase();
+            var links = new List<LanguageObjectLink>
+            {
+                new LanguageObjectLink { Language = LanguageType.English, Object = latin.gameObject },
+                new LanguageObjectLink { Language = LanguageType.Hebrew, Object = hebrew.gameObject },
+            };
+            LocalizationManager.Instance.Initialize(links, LanguageType.English, latin, LanguageType.Hebrew);
+        }
+
+        public override void Dispose()
+        {
+            LocalizationManager.Instance.Initialize(null, LanguageType.English, null, LanguageType.English);
+            base.Dispose();
+        }
+
+        private static UIFont Font(UIFont.ReadDirection direction)
+        {
+            var font = new GameObject("font").AddComponent<UIFont>();
+            font.FontDirection = direction;
+            return font;
+        }
+
+        [Fact]
+        public void RightToLeftTextKeepsTheLetterThatEndsALeftToRightRun()
+        {
+            Assert.Equal(" baשלום21 ", LocalizationManager.ParseRightToLeftText("ab שלום 12"));
+        }
+    }
+}
