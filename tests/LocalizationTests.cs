@@ -45,5 +45,14 @@ namespace Tests
         {
             Assert.Equal(" baשלום21 ", LocalizationManager.ParseRightToLeftText("ab שלום 12"));
         }
+
+        [Fact]
+        public void TheLanguageOptionStartsFromTheFirstLanguageWhenTheCurrentOneIsNotListed()
+        {
+            var options = new LanguageOptionList();
+            options.UpdateLanguageOption(LanguageType.None);
+            options.AttemptChangeLanguage();
+            Assert.Equal(LanguageType.English, LocalizationManager.Instance.CurrentLanguageType);
+        }
     }
 }

@@ -19,8 +19,8 @@ namespace Drarevio.Game.LionRush
         public LinkedListNode<Language> GetNext()
         {
             // Wraps around to the first entry, so repeated calls cycle through the active
-            // languages forever.
-            var next = this.Current.Next != null ? this.Current.Next : this.Current.List.First; //back to begining
+            // languages forever; without a current entry it starts at the first.
+            var next = this.Current != null && this.Current.Next != null ? this.Current.Next : this.LanguageList.First; //back to begining
             this.Current = next;
             return next;
         }
@@ -57,7 +57,7 @@ namespace Drarevio.Game.LionRush
                 }
             }
             // Current is null if the given language is inactive or unknown, and the next GetNext
-            // call will then throw.
+            // call then starts at the first language.
             this.Current = this.LanguageList.Find(GameDataManager<Language>.List.Find(each => each.Name.Equals(currentLanguage.Name()) ));
         }
     }
