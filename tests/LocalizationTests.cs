@@ -41,6 +41,14 @@ namespace Tests
         }
 
         [Fact]
+        public void TextInAnotherLanguageComesWithThatLanguagesFont()
+        {
+            var english = LocalizationManager.AttemptLocalizationInLanguage(LanguageType.English, "menu_play");
+            Assert.Equal("Play", english.Text);
+            Assert.Same(latin, english.Font);
+        }
+
+        [Fact]
         public void RightToLeftTextKeepsTheLetterThatEndsALeftToRightRun()
         {
             Assert.Equal(" baשלום21 ", LocalizationManager.ParseRightToLeftText("ab שלום 12"));

@@ -243,7 +243,7 @@ namespace Drarevio.Library.Localization
 
             result.Text = formattedResult;
 
-            displayFont = GetUIFontForLanguage(Instance.CurrentLanguageType);
+            displayFont = GetUIFontForLanguage(language);
             // Without a font for the language the text is dropped and the fallback is used
             // instead.
             if (displayFont == null) {
