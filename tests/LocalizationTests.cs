@@ -41,11 +41,25 @@ namespace Tests
         }
 
         [Fact]
-        public void TextInAnotherLanguageComesWithThatLanguagesFont()
+        public void TextInAnotherLanguageOrItsFallbackComesWithThatLanguagesFontAndOrientation()
         {
             var english = LocalizationManager.AttemptLocalizationInLanguage(LanguageType.English, "menu_play");
             Assert.Equal("Play", english.Text);
             Assert.Same(latin, english.Font);
+
+            Localizable text = null;
+            Engine.Build(() =>
+            {
+                var label = new GameObject("label").AddComponent<UILabel>();
+                text = label.gameObject.AddComponent<Localizable>();
+            });
+            text.SetKey("menu_play");
+            Assert.Same(hebrew, text.Label.bitmapFont);
+            Assert.True(text.transform.localScale.x < 0);
+            text.SetKey("no_such_key");
+            Assert.Equal("no_such_key*", text.Label.text);
+            Assert.Same(latin, text.Label.bitmapFont);
+            Assert.True(text.transform.localScale.x > 0);
         }
 
         [Fact]

@@ -191,10 +191,10 @@ namespace Drarevio.Library.Localization
             result = LocalizationManager.AttemptLocalization(Key, Params);
 
             if (orientationHelper != null) {
-                // The orientation update runs before the new font is assigned, and only when the
-                // font changes.
+                // The label is oriented for the font it is given below, and only when the font
+                // changes.
                 if (label.bitmapFont != result.Font) {                    
-                    orientationHelper.UpdateLabelOrientationBasedOnFont();
+                    orientationHelper.UpdateLabelOrientationBasedOnFont(result.Font);
                 }
             }
 
