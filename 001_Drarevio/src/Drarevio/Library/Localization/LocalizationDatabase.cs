@@ -276,7 +276,7 @@ namespace Drarevio.Library.Localization
 		private bool IsParameter(char[] characters, int index)
 		{
 			// 0x7B = { and 0x7D = }
-			return characters[index] == '{' && characters[index + 2] == '}';
+			return characters[index] == '{' && index + 2 < characters.Length && characters[index + 2] == '}';
 		}
 		
 		private string ReverseString (string toReverse)
