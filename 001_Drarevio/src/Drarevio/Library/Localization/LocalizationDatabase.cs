@@ -413,7 +413,7 @@ namespace Drarevio.Library.Localization
 		               && item != DOUBLE_QUOTE)
 		            {
 		                quoteOpen = true;
-		                currentItem = item;
+		                currentItem = item.Substring(1);
 		            } 
 		            else 
 		            {   // single item
