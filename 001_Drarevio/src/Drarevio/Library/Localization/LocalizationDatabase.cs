@@ -79,6 +79,11 @@ namespace Drarevio.Library.Localization
 				}
 				
 				AssetBundle bundle = www.assetBundle;
+				// A download that is not an asset bundle is ignored the same way.
+				if (bundle == null)
+				{
+					yield break;
+				}
 				TextAsset localizedTextAsset = bundle.Load(LocalizationTextDatabaseFileName, typeof(TextAsset)) as TextAsset;
 				
 				// A bundle without the text asset also leaves the current text in place.
