@@ -107,10 +107,14 @@ namespace Drarevio.Library.Localization
 
       if (language != LanguageType.None) {
         // The override stays set for the whole call, so nested argument lookups use the same
-        // language. It is reset to None afterwards.
+        // language. It is reset to None afterwards, even when the lookup throws.
         _languageOverride = language;
-        result            = AttemptLocalization(key, arguments);
-        _languageOverride = LanguageType.None;
+        try {
+          result = AttemptLocalization(key, arguments);
+        }
+        finally {
+          _languageOverride = LanguageType.None;
+        }
       }
 
       return result;
