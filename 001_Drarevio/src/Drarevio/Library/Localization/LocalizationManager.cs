@@ -201,8 +201,9 @@ namespace Drarevio.Library.Localization
                     arg = ReverseString(arg); // EG "!50XP" from "50XP!"
                   }
 
-                  // The possibly reversed value is used as the lookup key.
-                  LocalizationResult resultArgument = AttemptLocalization(arg);
+                  // The argument as given is used as the lookup key; the reversed value is kept
+                  // only when it is not a key.
+                  LocalizationResult resultArgument = AttemptLocalization(arguments[i]);
                   
                   if (resultArgument.KeyFound) {
                     arg = resultArgument.Text;
