@@ -163,6 +163,12 @@ namespace Drarevio.Library.Localization
             
         }
 
+        public void OnDestroy()
+        {
+            // A label destroyed before localization is ready stops waiting for it.
+            LocalizationManager.Instance.Initializer.OnCompleteCallback -= OnLocalizationReady;
+        }
+
         protected void HandleLanguageChanged(LanguageType language)
         {
             Localize();
