@@ -163,6 +163,12 @@ namespace Drarevio.Library.Localization
             
         }
 
+        public void OnDestroy()
+        {
+            // A label destroyed before localization is ready stops waiting for it.
+            LocalizationManager.Instance.Initializer.OnCompleteCallback -= OnLocalizationReady;
+        }
+
         protected void HandleLanguageChanged(LanguageType language)
         {
             Localize();
@@ -191,10 +197,10 @@ namespace Drarevio.Library.Localization
             result = LocalizationManager.AttemptLocalization(Key, Params);
 
             if (orientationHelper != null) {
-                // The orientation update runs before the new font is assigned, and only when the
-                // font changes.
+                // The label is oriented for the font it is given below, and only when the font
+                // changes.
                 if (label.bitmapFont != result.Font) {                    
-                    orientationHelper.UpdateLabelOrientationBasedOnFont();
+                    orientationHelper.UpdateLabelOrientationBasedOnFont(result.Font);
                 }
             }
 

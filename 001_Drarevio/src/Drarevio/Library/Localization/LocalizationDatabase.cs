@@ -79,6 +79,11 @@ namespace Drarevio.Library.Localization
 				}
 				
 				AssetBundle bundle = www.assetBundle;
+				// A download that is not an asset bundle is ignored the same way.
+				if (bundle == null)
+				{
+					yield break;
+				}
 				TextAsset localizedTextAsset = bundle.Load(LocalizationTextDatabaseFileName, typeof(TextAsset)) as TextAsset;
 				
 				// A bundle without the text asset also leaves the current text in place.
@@ -276,7 +281,7 @@ namespace Drarevio.Library.Localization
 		private bool IsParameter(char[] characters, int index)
 		{
 			// 0x7B = { and 0x7D = }
-			return characters[index] == '{' && characters[index + 2] == '}';
+			return characters[index] == '{' && index + 2 < characters.Length && characters[index + 2] == '}';
 		}
 		
 		private string ReverseString (string toReverse)
@@ -413,7 +418,7 @@ namespace Drarevio.Library.Localization
 		               && item != DOUBLE_QUOTE)
 		            {
 		                quoteOpen = true;
-		                currentItem = item;
+		                currentItem = item.Substring(1);
 		            } 
 		            else 
 		            {   // single item

@@ -107,10 +107,14 @@ namespace Drarevio.Library.Localization
 
       if (language != LanguageType.None) {
         // The override stays set for the whole call, so nested argument lookups use the same
-        // language. It is reset to None afterwards.
+        // language. It is reset to None afterwards, even when the lookup throws.
         _languageOverride = language;
-        result            = AttemptLocalization(key, arguments);
-        _languageOverride = LanguageType.None;
+        try {
+          result = AttemptLocalization(key, arguments);
+        }
+        finally {
+          _languageOverride = LanguageType.None;
+        }
       }
 
       return result;
@@ -197,8 +201,9 @@ namespace Drarevio.Library.Localization
                     arg = ReverseString(arg); // EG "!50XP" from "50XP!"
                   }
 
-                  // The possibly reversed value is used as the lookup key.
-                  LocalizationResult resultArgument = AttemptLocalization(arg);
+                  // The argument as given is used as the lookup key; the reversed value is kept
+                  // only when it is not a key.
+                  LocalizationResult resultArgument = AttemptLocalization(arguments[i]);
                   
                   if (resultArgument.KeyFound) {
                     arg = resultArgument.Text;
@@ -243,7 +248,7 @@ namespace Drarevio.Library.Localization
 
             result.Text = formattedResult;
 
-            displayFont = GetUIFontForLanguage(Instance.CurrentLanguageType);
+            displayFont = GetUIFontForLanguage(language);
             // Without a font for the language the text is dropped and the fallback is used
             // instead.
             if (displayFont == null) {
@@ -309,6 +314,12 @@ namespace Drarevio.Library.Localization
             {
               break;
             }
+          }
+
+          // The right-to-left character that ended the run is left for the for loop to add.
+          if (GetIsCharacterLeftToRight(characters[i]) == false)
+          {
+            i--;
           }
 
           // The run is reversed as a unit, so "ab 12" becomes "21 ba". A single character needs no
