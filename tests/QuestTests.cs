@@ -51,5 +51,11 @@ namespace Tests
             Assert.Equal(11, reloaded.QuestProgressList[Index("quest_name_4")].ObjectiveProgressList[0].CurrentProgress);
             Assert.Equal(cache, reloaded.ToCacheString());
         }
+
+        [Fact]
+        public void AWaitForTheLoadedGameDataEndsAtOnce()
+        {
+            Assert.False(GameDataLoader.WaitUntilCompleted().MoveNext());
+        }
     }
 }

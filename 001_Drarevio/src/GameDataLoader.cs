@@ -248,6 +248,8 @@ public class GameDataLoader : MonoBehaviour, IInitializerTaskComplete
 		{
 			Initializer.OnCompleteCallback(Initializer, true);
 		}
+
+		IsCompleted = true;
 	}
 
 	IEnumerator CheckIfAnyPending(List<TextAsset> jsonAssetList)
