@@ -182,7 +182,7 @@ public class GameDataLoader : MonoBehaviour, IInitializerTaskComplete
 		
 		while (true)
 		{
-			if (_pending.Count == 0)
+			if (_pending == null || _pending.Count == 0)
 			{
 				break;
 			} 
@@ -257,7 +257,7 @@ public class GameDataLoader : MonoBehaviour, IInitializerTaskComplete
 		int dataIndex = 0;
 		while (true)
 		{
-			if (_pending.Count == 0)
+			if (_pending == null || _pending.Count == 0)
 			{
 				break;
 			}
