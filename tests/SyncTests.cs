@@ -85,7 +85,7 @@ namespace Tests
         }
 
         [Fact]
-        public void AnUploadWhileThePortalIsGoneAnswersFalseOnceAndKeepsItsDeltaForTheNextTry()
+        public void AnUploadWhileThePortalIsGoneOrAnswersAnErrorAnswersFalseOnceAndKeepsItsDeltaForTheNextTry()
         {
             Assert.Equal(GameState.CharacterSelectionIntro, SignIn(PortalTests.SignInThroughLoginPage(endpoint)));
             Engine.Run(1f);
@@ -95,14 +95,21 @@ namespace Tests
             Assert.True(GamePersistent.GetServerCacheInterface.TrySetWorldProgress(7, answers.Add));
             Assert.Equal(new[] { false }, answers);
 
+            // A portal that does not know the player answers with an error.
+            var stranger = new PortalServer();
+            stranger.Start(new Uri(endpoint).Port);
+            GamePersistent.GetServerCacheInterface.TrySetWorldProgress(5, answers.Add);
+            Engine.RunUntil(() => answers.Count == 2, 30f);
+            stranger.Stop();
+
             server.Start(new Uri(endpoint).Port);
             GamePersistent.GetServerCacheInterface.TrySetWorldProgress(0, answers.Add);
-            Engine.RunUntil(() => answers.Count == 2, 30f);
-            Assert.Equal(new[] { false, true }, answers);
+            Engine.RunUntil(() => answers.Count == 3, 30f);
+            Assert.Equal(new[] { false, false, true }, answers);
             int? treasure = null;
             ConnectionController.Instance.RequestWorldProgress((progress, error) => treasure = progress.TreasurePoints);
             Engine.RunUntil(() => treasure != null, 30f);
-            Assert.Equal(7, treasure);
+            Assert.Equal(12, treasure);
         }
 
         [Fact]

@@ -95,7 +95,8 @@ namespace Drarevio.Game.LionRush
 		#endregion
 		
 		/// <summary>
-		/// Clears the pending delta and the quest string whether the upload succeeded or failed.
+		/// Clears the quest string whether the upload succeeded or failed, and the pending delta
+		/// only when it succeeded, so a failed upload's delta goes with the next one.
 		/// </summary>
 		void IWorldPersistent.OnSetWorldProgress(string possibleError)
 		{
@@ -105,7 +106,8 @@ namespace Drarevio.Game.LionRush
 				DropDownMessageController.ShowMessage("sync_success");
 
             this.questProgressString = string.Empty;
-			this.TreasurePointDelta = 0;
+			if (setSuccess)
+				this.TreasurePointDelta = 0;
 
 			if (this.SetCallback != null)
 			{
