@@ -53,6 +53,20 @@ namespace Tests
         }
 
         [Fact]
+        public void CompletingTheLastOpenQuestIsSavedToTheProfile()
+        {
+            int last = Index("quest_name_1");
+            tracker.Achievement.ReadCache(string.Join(",", Enumerable.Range(0, 13).Where(each => each != last)));
+            Count("RunStep", 500);
+            tracker.UpdateProgress();
+            Assert.Empty(tracker.Achievement.QuestProgressList);
+
+            tracker.CacheQuestAchievement();
+            Assert.Equal(string.Join(",", Enumerable.Range(0, 13)), GamePersistent.GetCacheInterface.PlayerProfile.QuestAchievement);
+            Assert.Empty(tracker.Achievement.NewlyUnlockedList);
+        }
+
+        [Fact]
         public void AWaitForTheLoadedGameDataEndsAtOnce()
         {
             Assert.False(GameDataLoader.WaitUntilCompleted().MoveNext());

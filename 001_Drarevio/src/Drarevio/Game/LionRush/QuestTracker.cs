@@ -89,8 +89,8 @@ namespace Drarevio.Game.LionRush
             }			
 		}
         /// <summary>
-        /// Nothing is written when no quest is still in progress, and NewlyUnlockedList is only
-        /// cleared after a successful write to the profile.
+        /// The profile is written even when no quest is still in progress, and NewlyUnlockedList
+        /// is only cleared after a successful write to the profile.
         /// </summary>
         public void CacheQuestAchievement()
         {
@@ -99,8 +99,7 @@ namespace Drarevio.Game.LionRush
                 return;
             }
 			
-			if (Achievement.QuestProgressList != null
-                && Achievement.QuestProgressList.Count > 0)
+			if (Achievement.QuestProgressList != null)
             {                
                 GamePersistent.GetCacheInterface.PlayerProfile.QuestAchievement = Achievement.ToCacheString();
                 Achievement.NewlyUnlockedList.Clear();
