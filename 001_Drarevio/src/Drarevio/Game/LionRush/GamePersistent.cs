@@ -292,14 +292,14 @@ namespace Drarevio.Game.LionRush
 			this.score += distance;
 
 			// Converts accumulated distance into steps in units of StepScaler. For example, score
-			// 5.1 with multiplier 2 adds RoundToInt(5.1 / 2.5) * 2 = 4 steps, then leaves 2.6.
-			// Only one StepScaler is subtracted per call, so a leftover at or above 2.5 adds steps
-			// again on the next call.
+			// 5.1 with multiplier 2 adds RoundToInt(5.1 / 2.5) * 2 = 4 steps, then leaves 0.1.
+			// All the distance turned into steps is subtracted; a rounding up leaves a negative
+			// rest that the next distance pays off.
 			if (this.score >= StepScaler)
 			{
 				this.currentStats.UpdateStats("RunStep", Mathf.RoundToInt(this.score / StepScaler) * this.StepMultiplier);
 				this.guiManager.setInGameScore(this.currentStats.TotalStats.StatCount["RunStep"]);
-				this.score -= StepScaler;
+				this.score -= Mathf.RoundToInt(this.score / StepScaler) * StepScaler;
 			}
 		}
 
