@@ -574,30 +574,28 @@ namespace Drarevio.Game.LionRush
 		private bool ActionRunStep(QuestObjectiveProgress progress)
 		{
 			bool isCompleted = false;
-			// RunStep, CollectOrb, Jump and Slide always read TotalStats and ignore any theme
-			// condition.
-			isCompleted = progress.UpdateProgress(TotalStats.StatCount["RunStep"]);
+			isCompleted = progress.UpdateProgress(GetStats(progress, "RunStep"));
 			return isCompleted;
 		}
 
 		private bool ActionCollectOrb(QuestObjectiveProgress progress)
 		{
 			bool isCompleted = false;
-			isCompleted = progress.UpdateProgress(TotalStats.StatCount["CollectOrb"]);
+			isCompleted = progress.UpdateProgress(GetStats(progress, "CollectOrb"));
 			return isCompleted;
 		}
 
 		private bool ActionJump(QuestObjectiveProgress progress)
 		{
 			bool isCompleted = false;
-			isCompleted = progress.UpdateProgress(TotalStats.StatCount["Jump"]);
+			isCompleted = progress.UpdateProgress(GetStats(progress, "Jump"));
 			return isCompleted;
 		}
 
 		private bool ActionSlide(QuestObjectiveProgress progress)
 		{
 			bool isCompleted = false;
-			isCompleted = progress.UpdateProgress(TotalStats.StatCount["Slide"]);
+			isCompleted = progress.UpdateProgress(GetStats(progress, "Slide"));
 			return isCompleted;
 		}
 
