@@ -136,7 +136,7 @@ namespace Drarevio.Game.LionRush
 			else
 			{
 				// An empty or null cache string resets everything and rebuilds fresh progress for
-				// every quest.
+				// every quest, post-processed ones included.
 				NewlyUnlockedList.Clear();
 				QuestProgressList.Clear();
 				AchievementList.SetAll(false);
@@ -145,7 +145,9 @@ namespace Drarevio.Game.LionRush
 				for (int qIndex = 0; qIndex < TotalQuestCount; qIndex++)
 				{
 					var questSpec = QuestSpecData[qIndex];
-					QuestProgressList.AddOrUpdateValue(qIndex, new QuestProgress(qIndex, questSpec));
+					var questProgress = new QuestProgress(qIndex, questSpec);
+					QuestProgressList.AddOrUpdateValue(qIndex, questProgress);
+					PostQuestProgressList.UpdateValue(questProgress, each => each.QuestIndex == qIndex);
 				}
 			}
 
