@@ -84,7 +84,7 @@ public class GameDataLoader : MonoBehaviour, IInitializerTaskComplete
 		_timeStarted = Time.realtimeSinceStartup;
 		DataFileFolderUrl = url;
 		
-		yield return StartCoroutine(PerformDownload(Path.Combine(DataFileFolderUrl, ConfigurationFileName), HandleConfigurationDownloaded));
+		yield return StartCoroutine(PerformDownload(Path.Combine(DataFileFolderUrl, ConfigurationFileName).Replace('\\', '/'), HandleConfigurationDownloaded));
 		yield return StartCoroutine(CheckIfAnyPending());
 		
 		if (Callback != null)
@@ -192,7 +192,7 @@ public class GameDataLoader : MonoBehaviour, IInitializerTaskComplete
 
 			yield return StartCoroutine (
 				PerformDownload (
-					Path.Combine(DataFileFolderUrl, Path.Combine(DataFilesSubFolder, _current.Filename)),
+					Path.Combine(DataFileFolderUrl, Path.Combine(DataFilesSubFolder, _current.Filename)).Replace('\\', '/'),
 					HandleDataFileReceived)
 			);
 		}
