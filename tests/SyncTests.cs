@@ -70,6 +70,9 @@ namespace Tests
             cache.PlayerProfile.Score = 900;
             cache.Stats.TotalSteps = 300;
             cache.Stats.TotalCoins = 42;
+            cache.CurrentStats.UpdateStats("RunStep", 100); // the first quest, 500 steps, under way
+            QuestTracker.Instance.UpdateProgress();
+            QuestTracker.Instance.CacheQuestAchievement();
 
             Assert.Equal(GameState.CharacterSelectionIntro, SignIn(playerId));
             Assert.Equal(42, cache.PlayerProfile.TreasurePoint);
@@ -77,7 +80,13 @@ namespace Tests
 
             PlayerPrefs.Folder = System.IO.Directory.CreateTempSubdirectory("device").FullName;
             cache.InitializeLocalPersistent();
+            // There a guest completes that quest, then signs in.
+            QuestTracker.Instance.Achievement = null;
+            QuestTracker.Instance.Initialize();
+            cache.CurrentStats.UpdateStats("RunStep", 500);
+            QuestTracker.Instance.UpdateProgress();
             Assert.Equal(GameState.CharacterSelectionIntro, SignIn(playerId));
+            Assert.True(QuestTracker.Instance.Achievement.AchievementList[0]);
             Assert.True(ConnectionController.Instance.IsUserSignedIn);
             Assert.Equal(900, cache.PlayerProfile.Score);
             Assert.Equal(300, cache.Stats.TotalSteps);

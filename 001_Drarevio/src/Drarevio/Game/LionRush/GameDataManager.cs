@@ -114,7 +114,8 @@ namespace Drarevio.Game.LionRush
 
 					qIndex = int.Parse(questObjectiveProgress[0]);
 
-					if(questObjectiveProgress.Length > 1)
+					// A quest already achieved here has no progress left to update and stays achieved.
+					if(questObjectiveProgress.Length > 1 && QuestProgressList.ContainsKey(qIndex))
 					{
 						for (int i = 1; i < questObjectiveProgress.Length; i++)
 						{
