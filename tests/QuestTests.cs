@@ -51,5 +51,25 @@ namespace Tests
             Assert.Equal(11, reloaded.QuestProgressList[Index("quest_name_4")].ObjectiveProgressList[0].CurrentProgress);
             Assert.Equal(cache, reloaded.ToCacheString());
         }
+
+        [Fact]
+        public void CompletingTheLastOpenQuestIsSavedToTheProfile()
+        {
+            int last = Index("quest_name_1");
+            tracker.Achievement.ReadCache(string.Join(",", Enumerable.Range(0, 13).Where(each => each != last)));
+            Count("RunStep", 500);
+            tracker.UpdateProgress();
+            Assert.Empty(tracker.Achievement.QuestProgressList);
+
+            tracker.CacheQuestAchievement();
+            Assert.Equal(string.Join(",", Enumerable.Range(0, 13)), GamePersistent.GetCacheInterface.PlayerProfile.QuestAchievement);
+            Assert.Empty(tracker.Achievement.NewlyUnlockedList);
+        }
+
+        [Fact]
+        public void AWaitForTheLoadedGameDataEndsAtOnce()
+        {
+            Assert.False(GameDataLoader.WaitUntilCompleted().MoveNext());
+        }
     }
 }

@@ -70,6 +70,9 @@ namespace Tests
             cache.PlayerProfile.Score = 900;
             cache.Stats.TotalSteps = 300;
             cache.Stats.TotalCoins = 42;
+            cache.CurrentStats.UpdateStats("RunStep", 100); // the first quest, 500 steps, under way
+            QuestTracker.Instance.UpdateProgress();
+            QuestTracker.Instance.CacheQuestAchievement();
 
             Assert.Equal(GameState.CharacterSelectionIntro, SignIn(playerId));
             Assert.Equal(42, cache.PlayerProfile.TreasurePoint);
@@ -77,7 +80,13 @@ namespace Tests
 
             PlayerPrefs.Folder = System.IO.Directory.CreateTempSubdirectory("device").FullName;
             cache.InitializeLocalPersistent();
+            // There a guest completes that quest, then signs in.
+            QuestTracker.Instance.Achievement = null;
+            QuestTracker.Instance.Initialize();
+            cache.CurrentStats.UpdateStats("RunStep", 500);
+            QuestTracker.Instance.UpdateProgress();
             Assert.Equal(GameState.CharacterSelectionIntro, SignIn(playerId));
+            Assert.True(QuestTracker.Instance.Achievement.AchievementList[0]);
             Assert.True(ConnectionController.Instance.IsUserSignedIn);
             Assert.Equal(900, cache.PlayerProfile.Score);
             Assert.Equal(300, cache.Stats.TotalSteps);
@@ -85,7 +94,7 @@ namespace Tests
         }
 
         [Fact]
-        public void AnUploadWhileThePortalIsGoneAnswersFalseOnceAndKeepsItsDeltaForTheNextTry()
+        public void AnUploadWhileThePortalIsGoneOrAnswersAnErrorAnswersFalseOnceAndKeepsItsDeltaForTheNextTry()
         {
             Assert.Equal(GameState.CharacterSelectionIntro, SignIn(PortalTests.SignInThroughLoginPage(endpoint)));
             Engine.Run(1f);
@@ -95,14 +104,21 @@ namespace Tests
             Assert.True(GamePersistent.GetServerCacheInterface.TrySetWorldProgress(7, answers.Add));
             Assert.Equal(new[] { false }, answers);
 
+            // A portal that does not know the player answers with an error.
+            var stranger = new PortalServer();
+            stranger.Start(new Uri(endpoint).Port);
+            GamePersistent.GetServerCacheInterface.TrySetWorldProgress(5, answers.Add);
+            Engine.RunUntil(() => answers.Count == 2, 30f);
+            stranger.Stop();
+
             server.Start(new Uri(endpoint).Port);
             GamePersistent.GetServerCacheInterface.TrySetWorldProgress(0, answers.Add);
-            Engine.RunUntil(() => answers.Count == 2, 30f);
-            Assert.Equal(new[] { false, true }, answers);
+            Engine.RunUntil(() => answers.Count == 3, 30f);
+            Assert.Equal(new[] { false, false, true }, answers);
             int? treasure = null;
             ConnectionController.Instance.RequestWorldProgress((progress, error) => treasure = progress.TreasurePoints);
             Engine.RunUntil(() => treasure != null, 30f);
-            Assert.Equal(7, treasure);
+            Assert.Equal(12, treasure);
         }
 
         [Fact]

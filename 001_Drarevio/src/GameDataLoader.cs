@@ -84,7 +84,7 @@ public class GameDataLoader : MonoBehaviour, IInitializerTaskComplete
 		_timeStarted = Time.realtimeSinceStartup;
 		DataFileFolderUrl = url;
 		
-		yield return StartCoroutine(PerformDownload(Path.Combine(DataFileFolderUrl, ConfigurationFileName), HandleConfigurationDownloaded));
+		yield return StartCoroutine(PerformDownload(Path.Combine(DataFileFolderUrl, ConfigurationFileName).Replace('\\', '/'), HandleConfigurationDownloaded));
 		yield return StartCoroutine(CheckIfAnyPending());
 		
 		if (Callback != null)
@@ -182,7 +182,7 @@ public class GameDataLoader : MonoBehaviour, IInitializerTaskComplete
 		
 		while (true)
 		{
-			if (_pending.Count == 0)
+			if (_pending == null || _pending.Count == 0)
 			{
 				break;
 			} 
@@ -192,7 +192,7 @@ public class GameDataLoader : MonoBehaviour, IInitializerTaskComplete
 
 			yield return StartCoroutine (
 				PerformDownload (
-					Path.Combine(DataFileFolderUrl, Path.Combine(DataFilesSubFolder, _current.Filename)),
+					Path.Combine(DataFileFolderUrl, Path.Combine(DataFilesSubFolder, _current.Filename)).Replace('\\', '/'),
 					HandleDataFileReceived)
 			);
 		}
@@ -248,6 +248,8 @@ public class GameDataLoader : MonoBehaviour, IInitializerTaskComplete
 		{
 			Initializer.OnCompleteCallback(Initializer, true);
 		}
+
+		IsCompleted = true;
 	}
 
 	IEnumerator CheckIfAnyPending(List<TextAsset> jsonAssetList)
@@ -255,7 +257,7 @@ public class GameDataLoader : MonoBehaviour, IInitializerTaskComplete
 		int dataIndex = 0;
 		while (true)
 		{
-			if (_pending.Count == 0)
+			if (_pending == null || _pending.Count == 0)
 			{
 				break;
 			}

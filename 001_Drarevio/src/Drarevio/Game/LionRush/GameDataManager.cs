@@ -114,7 +114,8 @@ namespace Drarevio.Game.LionRush
 
 					qIndex = int.Parse(questObjectiveProgress[0]);
 
-					if(questObjectiveProgress.Length > 1)
+					// A quest already achieved here has no progress left to update and stays achieved.
+					if(questObjectiveProgress.Length > 1 && QuestProgressList.ContainsKey(qIndex))
 					{
 						for (int i = 1; i < questObjectiveProgress.Length; i++)
 						{
@@ -136,7 +137,7 @@ namespace Drarevio.Game.LionRush
 			else
 			{
 				// An empty or null cache string resets everything and rebuilds fresh progress for
-				// every quest.
+				// every quest, post-processed ones included.
 				NewlyUnlockedList.Clear();
 				QuestProgressList.Clear();
 				AchievementList.SetAll(false);
@@ -145,7 +146,9 @@ namespace Drarevio.Game.LionRush
 				for (int qIndex = 0; qIndex < TotalQuestCount; qIndex++)
 				{
 					var questSpec = QuestSpecData[qIndex];
-					QuestProgressList.AddOrUpdateValue(qIndex, new QuestProgress(qIndex, questSpec));
+					var questProgress = new QuestProgress(qIndex, questSpec);
+					QuestProgressList.AddOrUpdateValue(qIndex, questProgress);
+					PostQuestProgressList.UpdateValue(questProgress, each => each.QuestIndex == qIndex);
 				}
 			}
 
@@ -574,30 +577,28 @@ namespace Drarevio.Game.LionRush
 		private bool ActionRunStep(QuestObjectiveProgress progress)
 		{
 			bool isCompleted = false;
-			// RunStep, CollectOrb, Jump and Slide always read TotalStats and ignore any theme
-			// condition.
-			isCompleted = progress.UpdateProgress(TotalStats.StatCount["RunStep"]);
+			isCompleted = progress.UpdateProgress(GetStats(progress, "RunStep"));
 			return isCompleted;
 		}
 
 		private bool ActionCollectOrb(QuestObjectiveProgress progress)
 		{
 			bool isCompleted = false;
-			isCompleted = progress.UpdateProgress(TotalStats.StatCount["CollectOrb"]);
+			isCompleted = progress.UpdateProgress(GetStats(progress, "CollectOrb"));
 			return isCompleted;
 		}
 
 		private bool ActionJump(QuestObjectiveProgress progress)
 		{
 			bool isCompleted = false;
-			isCompleted = progress.UpdateProgress(TotalStats.StatCount["Jump"]);
+			isCompleted = progress.UpdateProgress(GetStats(progress, "Jump"));
 			return isCompleted;
 		}
 
 		private bool ActionSlide(QuestObjectiveProgress progress)
 		{
 			bool isCompleted = false;
-			isCompleted = progress.UpdateProgress(TotalStats.StatCount["Slide"]);
+			isCompleted = progress.UpdateProgress(GetStats(progress, "Slide"));
 			return isCompleted;
 		}
 
