@@ -1,6 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using Drarevio.Library.FSM.Concrete;
+using Drarevio.Library.FSM.UnityBehaviour;
 using UnityEngine;
 using Xunit;
 
@@ -39,11 +40,28 @@ namespace Tests
             }
         }
 
+        private enum Step { Menu, Run }
+
+        private enum Cue { Play }
+
+        private class CueLink : FiniteStateTransitionBehaviour<Step, Cue> { }
+
+        private class StepState : FiniteStateBehaviour<Step, Cue, CueLink> { }
+
+        private class Steps : FiniteStateMachineBehaviour<StepState, Step, CueLink, Cue> { }
+
         private readonly List<string> log = new List<string>();
 
         private FiniteStateMachineObject Machine(params (string id, bool oneTime, string evt, string next)[] states)
         {
             var root = new GameObject("root");
+            var machine = new FiniteStateMachineObject(States(root, states));
+            machine.StartFSM(root.GetComponent<State>());
+            return machine;
+        }
+
+        private List<FiniteStateObject> States(GameObject root, params (string id, bool oneTime, string evt, string next)[] states)
+        {
             var objects = new List<FiniteStateObject>();
             foreach (var spec in states)
             {
@@ -55,9 +73,7 @@ namespace Tests
                 if (spec.evt != null) stateObject.AddTransition(spec.evt, spec.next);
                 objects.Add(stateObject);
             }
-            var machine = new FiniteStateMachineObject(objects);
-            machine.StartFSM(root.GetComponent<State>());
-            return machine;
+            return objects;
         }
 
         private int Count(string entry)
@@ -107,6 +123,33 @@ namespace Tests
             Assert.Equal(updates, Count("update Menu"));
             Assert.Equal("leave Menu", log[log.Count - 1]);
             Assert.Equal("Menu", machine.CurentStateID);
+        }
+
+        [Fact]
+        public void EventSentWhileAStateIsEnteredIsKept()
+        {
+            var machine = Machine(("Menu", false, "Play", "Run"), ("Run", false, "Stop", "Menu"));
+            Assert.True(machine.InputEvent("Play"));
+            Engine.Run(0.5f);
+            Assert.Equal("Run", machine.CurentStateID);
+
+            var root = new GameObject("scene machine");
+            var link = root.AddComponent<CueLink>();
+            link.NextStateID = Step.Run;
+            var menu = root.AddComponent<StepState>();
+            menu.TransitionList = new List<CueLink> { link };
+            var run = root.AddComponent<StepState>();
+            run.StateID = Step.Run;
+            run.TransitionList = new List<CueLink>();
+            var steps = root.AddComponent<Steps>();
+            steps.StateList = new List<StepState> { menu, run };
+            menu.Initialize();
+            run.Initialize();
+            steps.Initialize();
+            steps.StartFSM();
+            Assert.True(steps.InputEvent(Cue.Play));
+            Engine.Run(0.5f);
+            Assert.Equal(Step.Run, steps.CurentStateID);
         }
     }
 }

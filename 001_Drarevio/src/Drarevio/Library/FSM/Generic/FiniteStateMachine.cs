@@ -248,10 +248,10 @@ namespace Drarevio.Library.FSM.Generic
 
             while (true) {
 
+                HasTransitionTriggered = false;
+
                 // Enter
                 yield return CoroutineInstantiator.StartCoroutine(CurrentStateAction.EnterState());
-
-                HasTransitionTriggered = false;
 
                 // A one-time update state runs its update once, then waits each physics step until
                 // an event triggers.

@@ -127,10 +127,8 @@ namespace Drarevio.Library.FSM.UnityBehaviour
         {
             while (true) {
 
-                yield return StartCoroutine(CurrentStateAction.EnterState());
-
-
                 HasTransitionTriggered = false;
+                yield return StartCoroutine(CurrentStateAction.EnterState());
 
                 // There is no one-time update mode here; IsOnetimeUpdate is ignored.
                 while (false == HasTransitionTriggered) {
