@@ -58,5 +58,17 @@ namespace Tests
             }
             Assert.Equal("Kept", kept.ID);
         }
+
+        [Fact]
+        public void LoopEnabledAgainAfterAStopDispatchesLaterMessages()
+        {
+            Listen("Score", "hud");
+            GameMessageLoop.Instance.DisableLoop();
+            Engine.Run(0.2f);
+            GameMessageLoop.Instance.EnableLoop();
+            GameMessenger.SendMessage("Score", "5");
+            Engine.Run(0.2f);
+            Assert.Equal(new[] { "hud:5" }, received);
+        }
     }
 }

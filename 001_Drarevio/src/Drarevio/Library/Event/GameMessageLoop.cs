@@ -131,8 +131,6 @@ namespace Drarevio.Library.Event
 
 			}
 
-			// ReservedStop is never reset, so after a stop EnableLoop starts a loop that exits as
-			// soon as the queue is empty.
 			IsEnabled = false;
 		}
 
@@ -182,6 +180,7 @@ namespace Drarevio.Library.Event
 		/// </summary>
 		public void EnableLoop()
 		{
+			ReservedStop = false;
 			IsEnabled = true;
 			CoroutineRunner.StartCoroutine (ProcessMessage());
 		}
