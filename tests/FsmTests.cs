@@ -50,6 +50,17 @@ namespace Tests
 
         private class Steps : FiniteStateMachineBehaviour<StepState, Step, CueLink, Cue> { }
 
+        private class Chore : IStateUpdate
+        {
+            public int Runs;
+
+            public override IEnumerator DoUpdateTask()
+            {
+                Runs++;
+                yield return null;
+            }
+        }
+
         private readonly List<string> log = new List<string>();
 
         private FiniteStateMachineObject Machine(params (string id, bool oneTime, string evt, string next)[] states)
@@ -126,7 +137,7 @@ namespace Tests
         }
 
         [Fact]
-        public void EventSentWhileAStateIsEnteredIsKept()
+        public void EventSentWhileAStateIsEnteredIsKeptAndEveryTaskOfTheNextStateRuns()
         {
             var machine = Machine(("Menu", false, "Play", "Run"), ("Run", false, "Stop", "Menu"));
             Assert.True(machine.InputEvent("Play"));
@@ -141,6 +152,8 @@ namespace Tests
             var run = root.AddComponent<StepState>();
             run.StateID = Step.Run;
             run.TransitionList = new List<CueLink>();
+            var chores = new List<IStateUpdate> { root.AddComponent<Chore>(), root.AddComponent<Chore>() };
+            run.ExternalTaskList = chores;
             var steps = root.AddComponent<Steps>();
             steps.StateList = new List<StepState> { menu, run };
             menu.Initialize();
@@ -150,6 +163,7 @@ namespace Tests
             Assert.True(steps.InputEvent(Cue.Play));
             Engine.Run(0.5f);
             Assert.Equal(Step.Run, steps.CurentStateID);
+            Assert.All(chores, chore => Assert.True(((Chore)chore).Runs > 0));
         }
     }
 }

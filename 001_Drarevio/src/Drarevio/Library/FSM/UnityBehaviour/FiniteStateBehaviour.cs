@@ -148,7 +148,7 @@ namespace Drarevio.Library.FSM.UnityBehaviour
         #region ### State Update Task ###
         /// <summary>
         /// Starts as a single no-op coroutine. External tasks are added to this multicast delegate;
-        /// invoking it runs each of them but returns only the last one's enumerator.
+        /// UpdateState starts a coroutine for each of them.
         /// </summary>
         protected Func<IEnumerator> _delegateExternalTasks = Void;
         public List<IStateUpdate> ExternalTaskList;
@@ -201,7 +201,7 @@ namespace Drarevio.Library.FSM.UnityBehaviour
                 ExternalTaskList.Clear();
             }
             ExternalTaskList = null;
-            // After this, UpdateState throws, because invoking a null delegate fails.
+            // After this, UpdateState throws, because the delegate is null.
             _delegateExternalTasks = null;
         }
         #endregion // Public Interface : Methods
@@ -216,7 +216,9 @@ namespace Drarevio.Library.FSM.UnityBehaviour
         {
             // Task coroutines are started without waiting for them, so updates do not wait for
             // tasks to finish.
-            StartCoroutine(_delegateExternalTasks());
+            foreach (Func<IEnumerator> task in _delegateExternalTasks.GetInvocationList()) {
+                StartCoroutine(task());
+            }
             yield return null;
         }
 
