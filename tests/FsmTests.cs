@@ -137,6 +137,22 @@ namespace Tests
         }
 
         [Fact]
+        public void MachineStartsAgainAfterDeinitialize()
+        {
+            var root = new GameObject("root");
+            var machine = new FiniteStateMachineObject(States(root, ("Menu", true, "Play", "Run")));
+            machine.Deinitialize();
+            var states = States(root, ("Menu", true, "Play", "Run"), ("Run", false, "Stop", "Menu"));
+            machine.Initialize(states[0]);
+            machine.AddState(states[1]);
+            machine.StartFSM(root.GetComponent<State>());
+            Engine.Run(0.5f);
+            Assert.True(machine.InputEvent("Play"));
+            Engine.Run(0.5f);
+            Assert.Equal("Run", machine.CurentStateID);
+        }
+
+        [Fact]
         public void EventSentWhileAStateIsEnteredIsKeptAndEveryTaskOfTheNextStateRuns()
         {
             var machine = Machine(("Menu", false, "Play", "Run"), ("Run", false, "Stop", "Menu"));

@@ -102,6 +102,8 @@ namespace Drarevio.Library.FSM.Generic
         public virtual void Deinitialize()
         {
             CurrentState = null;
+            InitialState = null;
+            IsInitialized = false;
 
             if (null != StateMap) {
                 foreach(var state in StateMap) {
