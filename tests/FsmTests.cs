@@ -2,6 +2,7 @@ using System.Collections;
 using System.Collections.Generic;
 using Drarevio.Library.FSM.Concrete;
 using Drarevio.Library.FSM.UnityBehaviour;
+using Drarevio.Library.Pattern;
 using UnityEngine;
 using Xunit;
 
@@ -150,6 +151,17 @@ namespace Tests
             Assert.True(machine.InputEvent("Play"));
             Engine.Run(0.5f);
             Assert.Equal("Run", machine.CurentStateID);
+        }
+
+        [Fact]
+        public void StateActionsAddedAfterRemoveAllRun()
+        {
+            var actions = new StateActionDelegatorString(1);
+            actions.AddStateDelegate("Menu", message => false);
+            actions.RemoveAll();
+            actions.AddStateDelegate("Run", message => true);
+            Assert.True(actions.Execute("Menu") && actions.Execute("Run"));
+            Assert.Equal(1, actions.DelegateCount);
         }
 
         [Fact]

@@ -97,16 +97,15 @@ namespace Drarevio.Library.Pattern
 		}
 		
 		/// <summary>
-		/// States is kept and ActionDelegates becomes null; after this, DelegateCount and every
-		/// Execute call throw.
+		/// Empties both lists, so states and delegates can be added again.
 		/// </summary>
 		public void RemoveAll()
 		{
-			//remove all action delegates and make them all nulls
+			//remove all states and their action delegates
 			if(ActionDelegates != null)
 			{
 				ActionDelegates.Clear();
-				ActionDelegates = null;
+				States.Clear();
 			}
 
 		}
