@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Drarevio.Library.Event;
+using Drarevio.Library.Pattern;
 using UnityEngine;
 using Xunit;
 
@@ -16,6 +17,15 @@ namespace Tests
             GameMessagePool.Instance.CreateMessagePool();
             GameMessageLoop.Instance.Initialize(new GameObject("loop").AddComponent<Runner>());
             GameMessageLoop.Instance.EnableLoop();
+        }
+
+        private class Watcher : ITaskObserver
+        {
+            public ITaskObserver Observer { get { return this; } }
+
+            public void OnTaskUpdate(ITaskSubject subject, GameMessage message = null)
+            {
+            }
         }
 
         private GameMessageListener Listen(string key, string name, bool keep = false)
@@ -69,6 +79,13 @@ namespace Tests
             GameMessenger.SendMessage("Score", "5");
             Engine.Run(0.2f);
             Assert.Equal(new[] { "hud:5" }, received);
+        }
+
+        [Fact]
+        public void SubjectStopsAnObserverItNeverHad()
+        {
+            ITaskSubject subject = new TaskSubject();
+            subject.StopObserve(new Watcher());
         }
     }
 }

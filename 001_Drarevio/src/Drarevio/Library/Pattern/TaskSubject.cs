@@ -23,7 +23,7 @@ namespace Drarevio.Library.Pattern
 		
 		void ITaskSubject.StopObserve (ITaskObserver observer)
 		{
-			if(ObserverList.Contains(observer))
+			if(ObserverList != null && ObserverList.Contains(observer))
 			{
 				ObserverList.Remove(observer);
 
