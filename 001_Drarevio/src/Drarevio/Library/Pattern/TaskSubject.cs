@@ -46,7 +46,7 @@ namespace Drarevio.Library.Pattern
 		
 		void ITaskSubject.NotifyObserver(ITaskObserver observer, GameMessage message)
 		{
-			if(ObserverList.Contains(observer))
+			if(ObserverList != null && ObserverList.Contains(observer))
 			{
 				observer.OnTaskUpdate(this, message);
 			}
