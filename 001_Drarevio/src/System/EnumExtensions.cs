@@ -100,13 +100,12 @@ namespace System
         static public List<System.ComponentModel.Descriptor> GetAllDescriptor<EnumType>(this EnumType value)
             where EnumType : struct, IConvertible
         {
-            // Inherited attributes are included here, and every attribute on the member is cast to
-            // Descriptor, so any other attribute there makes the cast throw InvalidCastException.
+            // Inherited attributes are included here; other attributes on the member are left out.
             Attribute[] Attributes = (Attribute[])
             Attribute.GetCustomAttributes(
                         typeof(EnumType).GetField(value.ToString(),
                                                 BindingFlags.Static | BindingFlags.Public),
-                        typeof(Attribute), true);
+                        typeof(System.ComponentModel.Descriptor), true);
 
             List<System.ComponentModel.Descriptor> Result =
                  new List<System.ComponentModel.Descriptor>(Attributes.Length);
