@@ -30,14 +30,17 @@ namespace System
         {
             string Result = null;
 
-            // value.ToString() must name a public static field; for an undefined value GetField
-            // returns null and GetCustomAttribute throws ArgumentNullException instead of
-            // returning null.
+            // value.ToString() must name a public static field; an undefined value has none and
+            // gives null.
+            FieldInfo Field = typeof(T).GetField(value.ToString(), BindingFlags.Static | BindingFlags.Public);
+            if (Field == null)
+            {
+                return Result;
+            }
+
             DescriptionAttribute DescriptionAttr = (DescriptionAttribute)
 		    Attribute.GetCustomAttribute(
-				        typeof(T).GetField(
-		                    value.ToString(),
-						    BindingFlags.Static | BindingFlags.Public),
+				        Field,
 				            typeof(DescriptionAttribute), false);
             if (DescriptionAttr != null)
             {
