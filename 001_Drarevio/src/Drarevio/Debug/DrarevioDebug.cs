@@ -62,6 +62,7 @@ namespace Drarevio.Debug
 			// LogError has its own symbols: with only DEVELOPMENT, DEBUG or DEBUG_RELEASE defined
 			// this call is dropped and a failed assertion logs nothing.
 			DrarevioDebug.LogError(message);
+			TryDebugBreak(debugBreak, message);
 		}
 
 		[Conditional("DEVELOPMENT")]
