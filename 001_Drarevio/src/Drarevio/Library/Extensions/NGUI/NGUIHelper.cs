@@ -30,9 +30,9 @@ namespace Drarevio.Library.Extensions.NGUI
 		}
 
 		/// <summary>
-		/// Enable is not a Unity message name, so nothing shown calls it automatically.
+		/// Unity calls this when the component is enabled; links left unsubscribed are subscribed.
 		/// </summary>
-		void Enable()
+		void OnEnable()
 		{
 			WasEnabled = true;
 			SubscribeLinks();
