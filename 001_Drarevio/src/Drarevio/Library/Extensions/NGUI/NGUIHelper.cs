@@ -63,8 +63,8 @@ namespace Drarevio.Library.Extensions.NGUI
 		{
 			UIEventListener listenerComponent = UIEventListener.Get(link.ButtonObject);
 			listenerComponent.onClick += link.Handler;
-			// The global click relay is added once per link, so a button with two links raises
-			// OnButtonClicked twice.
+			// The global click relay is kept once per button, however many links it has.
+			listenerComponent.onClick -= HadleClickOnAnyButton;
 			listenerComponent.onClick += HadleClickOnAnyButton;
 			
 			_buttonLinksSubscribed.Enqueue(link);
