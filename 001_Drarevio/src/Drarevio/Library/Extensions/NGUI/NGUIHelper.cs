@@ -80,10 +80,11 @@ namespace Drarevio.Library.Extensions.NGUI
 		}
 
 		/// <summary>
-		/// Only the queues are cleared; handlers already added to UIEventListener stay attached.
+		/// The handlers are taken off the listener, then the queues are cleared.
 		/// </summary>
 		public void OnDestroy()
 		{
+			UnsubscribeLinks();
 			_buttonLinksSubscribed.Clear();
 			_buttonLinksUnsubscribed.Clear();
 		}
