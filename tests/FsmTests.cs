@@ -1,6 +1,8 @@
 using System.Collections;
 using System.Collections.Generic;
 using Drarevio.Library.FSM.Concrete;
+using Drarevio.Library.FSM.UnityBehaviour;
+using Drarevio.Library.Pattern;
 using UnityEngine;
 using Xunit;
 
@@ -39,11 +41,39 @@ namespace Tests
             }
         }
 
+        private enum Step { Menu, Run }
+
+        private enum Cue { Play }
+
+        private class CueLink : FiniteStateTransitionBehaviour<Step, Cue> { }
+
+        private class StepState : FiniteStateBehaviour<Step, Cue, CueLink> { }
+
+        private class Steps : FiniteStateMachineBehaviour<StepState, Step, CueLink, Cue> { }
+
+        private class Chore : IStateUpdate
+        {
+            public int Runs;
+
+            public override IEnumerator DoUpdateTask()
+            {
+                Runs++;
+                yield return null;
+            }
+        }
+
         private readonly List<string> log = new List<string>();
 
         private FiniteStateMachineObject Machine(params (string id, bool oneTime, string evt, string next)[] states)
         {
             var root = new GameObject("root");
+            var machine = new FiniteStateMachineObject(States(root, states));
+            machine.StartFSM(root.GetComponent<State>());
+            return machine;
+        }
+
+        private List<FiniteStateObject> States(GameObject root, params (string id, bool oneTime, string evt, string next)[] states)
+        {
             var objects = new List<FiniteStateObject>();
             foreach (var spec in states)
             {
@@ -55,9 +85,7 @@ namespace Tests
                 if (spec.evt != null) stateObject.AddTransition(spec.evt, spec.next);
                 objects.Add(stateObject);
             }
-            var machine = new FiniteStateMachineObject(objects);
-            machine.StartFSM(root.GetComponent<State>());
-            return machine;
+            return objects;
         }
 
         private int Count(string entry)
@@ -107,6 +135,63 @@ namespace Tests
             Assert.Equal(updates, Count("update Menu"));
             Assert.Equal("leave Menu", log[log.Count - 1]);
             Assert.Equal("Menu", machine.CurentStateID);
+        }
+
+        [Fact]
+        public void MachineStartsAgainAfterDeinitialize()
+        {
+            var root = new GameObject("root");
+            var machine = new FiniteStateMachineObject(States(root, ("Menu", true, "Play", "Run")));
+            machine.Deinitialize();
+            var states = States(root, ("Menu", true, "Play", "Run"), ("Run", false, "Stop", "Menu"));
+            machine.Initialize(states[0]);
+            machine.AddState(states[1]);
+            machine.StartFSM(root.GetComponent<State>());
+            Engine.Run(0.5f);
+            Assert.True(machine.InputEvent("Play"));
+            Engine.Run(0.5f);
+            Assert.Equal("Run", machine.CurentStateID);
+        }
+
+        [Fact]
+        public void StateActionsAddedAfterRemoveAllRun()
+        {
+            var actions = new StateActionDelegatorString(1);
+            actions.AddStateDelegate("Menu", message => false);
+            actions.RemoveAll();
+            actions.AddStateDelegate("Run", message => true);
+            Assert.True(actions.Execute("Menu") && actions.Execute("Run"));
+            Assert.Equal(1, actions.DelegateCount);
+        }
+
+        [Fact]
+        public void EventSentWhileAStateIsEnteredIsKeptAndEveryTaskOfTheNextStateRuns()
+        {
+            var machine = Machine(("Menu", false, "Play", "Run"), ("Run", false, "Stop", "Menu"));
+            Assert.True(machine.InputEvent("Play"));
+            Engine.Run(0.5f);
+            Assert.Equal("Run", machine.CurentStateID);
+
+            var root = new GameObject("scene machine");
+            var link = root.AddComponent<CueLink>();
+            link.NextStateID = Step.Run;
+            var menu = root.AddComponent<StepState>();
+            menu.TransitionList = new List<CueLink> { link };
+            var run = root.AddComponent<StepState>();
+            run.StateID = Step.Run;
+            run.TransitionList = new List<CueLink>();
+            var chores = new List<IStateUpdate> { root.AddComponent<Chore>(), root.AddComponent<Chore>() };
+            run.ExternalTaskList = chores;
+            var steps = root.AddComponent<Steps>();
+            steps.StateList = new List<StepState> { menu, run };
+            menu.Initialize();
+            run.Initialize();
+            steps.Initialize();
+            steps.StartFSM();
+            Assert.True(steps.InputEvent(Cue.Play));
+            Engine.Run(0.5f);
+            Assert.Equal(Step.Run, steps.CurentStateID);
+            Assert.All(chores, chore => Assert.True(((Chore)chore).Runs > 0));
         }
     }
 }

@@ -30,14 +30,17 @@ namespace System
         {
             string Result = null;
 
-            // value.ToString() must name a public static field; for an undefined value GetField
-            // returns null and GetCustomAttribute throws ArgumentNullException instead of
-            // returning null.
+            // value.ToString() must name a public static field; an undefined value has none and
+            // gives null.
+            FieldInfo Field = typeof(T).GetField(value.ToString(), BindingFlags.Static | BindingFlags.Public);
+            if (Field == null)
+            {
+                return Result;
+            }
+
             DescriptionAttribute DescriptionAttr = (DescriptionAttribute)
 		    Attribute.GetCustomAttribute(
-				        typeof(T).GetField(
-		                    value.ToString(),
-						    BindingFlags.Static | BindingFlags.Public),
+				        Field,
 				            typeof(DescriptionAttribute), false);
             if (DescriptionAttr != null)
             {
@@ -100,13 +103,12 @@ namespace System
         static public List<System.ComponentModel.Descriptor> GetAllDescriptor<EnumType>(this EnumType value)
             where EnumType : struct, IConvertible
         {
-            // Inherited attributes are included here, and every attribute on the member is cast to
-            // Descriptor, so any other attribute there makes the cast throw InvalidCastException.
+            // Inherited attributes are included here; other attributes on the member are left out.
             Attribute[] Attributes = (Attribute[])
             Attribute.GetCustomAttributes(
                         typeof(EnumType).GetField(value.ToString(),
                                                 BindingFlags.Static | BindingFlags.Public),
-                        typeof(Attribute), true);
+                        typeof(System.ComponentModel.Descriptor), true);
 
             List<System.ComponentModel.Descriptor> Result =
                  new List<System.ComponentModel.Descriptor>(Attributes.Length);

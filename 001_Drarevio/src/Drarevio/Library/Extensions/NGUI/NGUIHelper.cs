@@ -30,9 +30,9 @@ namespace Drarevio.Library.Extensions.NGUI
 		}
 
 		/// <summary>
-		/// Enable is not a Unity message name, so nothing shown calls it automatically.
+		/// Unity calls this when the component is enabled; links left unsubscribed are subscribed.
 		/// </summary>
-		void Enable()
+		void OnEnable()
 		{
 			WasEnabled = true;
 			SubscribeLinks();
@@ -63,8 +63,8 @@ namespace Drarevio.Library.Extensions.NGUI
 		{
 			UIEventListener listenerComponent = UIEventListener.Get(link.ButtonObject);
 			listenerComponent.onClick += link.Handler;
-			// The global click relay is added once per link, so a button with two links raises
-			// OnButtonClicked twice.
+			// The global click relay is kept once per button, however many links it has.
+			listenerComponent.onClick -= HadleClickOnAnyButton;
 			listenerComponent.onClick += HadleClickOnAnyButton;
 			
 			_buttonLinksSubscribed.Enqueue(link);
@@ -80,10 +80,11 @@ namespace Drarevio.Library.Extensions.NGUI
 		}
 
 		/// <summary>
-		/// Only the queues are cleared; handlers already added to UIEventListener stay attached.
+		/// The handlers are taken off the listener, then the queues are cleared.
 		/// </summary>
 		public void OnDestroy()
 		{
+			UnsubscribeLinks();
 			_buttonLinksSubscribed.Clear();
 			_buttonLinksUnsubscribed.Clear();
 		}

@@ -102,6 +102,8 @@ namespace Drarevio.Library.FSM.Generic
         public virtual void Deinitialize()
         {
             CurrentState = null;
+            InitialState = null;
+            IsInitialized = false;
 
             if (null != StateMap) {
                 foreach(var state in StateMap) {
@@ -248,10 +250,10 @@ namespace Drarevio.Library.FSM.Generic
 
             while (true) {
 
+                HasTransitionTriggered = false;
+
                 // Enter
                 yield return CoroutineInstantiator.StartCoroutine(CurrentStateAction.EnterState());
-
-                HasTransitionTriggered = false;
 
                 // A one-time update state runs its update once, then waits each physics step until
                 // an event triggers.
