@@ -34,7 +34,7 @@ namespace LionRush.PortalAPI
         /// Gets the padding mode use during decryption.
         /// </summary>
         /// <value>The padding mode use during decryption.</value>
-        public readonly PaddingMode DescryptPadding;
+        public readonly PaddingMode DecryptPadding;
 
         #endregion
 
@@ -50,7 +50,7 @@ namespace LionRush.PortalAPI
         {
             this.PassPhrase = passPhrase;
             this.EncryptPadding = encryptPadding;
-            this.DescryptPadding = decryptPadding;
+            this.DecryptPadding = decryptPadding;
         }
 
         private RijndaelManaged CreateCipher(PaddingMode padding)
@@ -138,7 +138,7 @@ namespace LionRush.PortalAPI
 
             try
             {
-                cipher = this.CreateCipher(this.DescryptPadding);
+                cipher = this.CreateCipher(this.DecryptPadding);
 
                 // Decoding
                 byte[] cipherText = Convert.FromBase64String(text);
