@@ -104,7 +104,7 @@ namespace LionRush.PortalAPI
             try
             {
                 var dataAsXML = this.mapper.ToXML(this.Request);
-                this.RawRequest = this.mapper.ToXML(this.Request);
+                this.RawRequest = dataAsXML;
 
                 if (!string.IsNullOrEmpty(dataAsXML))
                 {

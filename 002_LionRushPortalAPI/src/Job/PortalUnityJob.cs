@@ -115,9 +115,7 @@ namespace LionRush.PortalAPI.Job
 
                 if (typeof(PortalResponse).IsAssignableFrom(this.ResponseType))
                 {
-                    var xml = wwwRequest.text;
-
-                    this.CompleteResponse(xml);
+                    this.CompleteResponse(wwwRequest.text);
                 }
                 else
                 {
