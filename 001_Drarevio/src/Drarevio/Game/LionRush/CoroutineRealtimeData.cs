@@ -41,7 +41,7 @@ namespace Drarevio.Game.LionRush
 
 
         #region Methods
-        public void CalcuateNewDuration()
+        public void CalculateNewDuration()
         {
             // StartTime is left unchanged, so ElapsedTime still counts from the original start.
             // For example, a 10 s duration with 4 s elapsed becomes 6.
