@@ -57,8 +57,7 @@ public class ConnectionControllerAssistant
 		// When the MMOG name cannot be read, the popup still shows, just without a parameter.
 		try
 		{
-			var WPM = ConnectionController.GetIntellectualProperty().MMOG;
-			localData.Parameters = new string[] { WPM };
+			localData.Parameters = new string[] { ConnectionController.GetIntellectualProperty().MMOG };
 		}
 		catch (Exception)
 		{
