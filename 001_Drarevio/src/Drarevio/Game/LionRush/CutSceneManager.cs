@@ -26,7 +26,7 @@ namespace Drarevio.Game.LionRush
             if (this.CutsceneList == null)
             {
                 // Repeated calls keep the existing entries and only add to them.
-                this.CutsceneList = new Dictionary<string, PlayMakerFSM>(5);
+                this.CutsceneList = new Dictionary<string, PlayMakerFSM>((int)CutsceneType.Count);
             }
 
             if (cutsceneList != null)
