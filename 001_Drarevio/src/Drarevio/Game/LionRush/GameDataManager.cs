@@ -265,7 +265,7 @@ namespace Drarevio.Game.LionRush
 			ObjectiveAction = actionSpec.Name;
 
 			Objective = objective;
-			ActionDelegates = new StateActionDelegatorString(6);
+			ActionDelegates = new StateActionDelegatorString(ConditionTypeCount);
 
 			if (Objective.Theme != null)
 			{
