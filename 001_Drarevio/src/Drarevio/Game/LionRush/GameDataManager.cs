@@ -576,51 +576,38 @@ namespace Drarevio.Game.LionRush
 
 		private bool ActionRunStep(QuestObjectiveProgress progress)
 		{
-			bool isCompleted = false;
-			isCompleted = progress.UpdateProgress(GetStats(progress, "RunStep"));
-			return isCompleted;
+			return progress.UpdateProgress(GetStats(progress, "RunStep"));
 		}
 
 		private bool ActionCollectOrb(QuestObjectiveProgress progress)
 		{
-			bool isCompleted = false;
-			isCompleted = progress.UpdateProgress(GetStats(progress, "CollectOrb"));
-			return isCompleted;
+			return progress.UpdateProgress(GetStats(progress, "CollectOrb"));
 		}
 
 		private bool ActionJump(QuestObjectiveProgress progress)
 		{
-			bool isCompleted = false;
-			isCompleted = progress.UpdateProgress(GetStats(progress, "Jump"));
-			return isCompleted;
+			return progress.UpdateProgress(GetStats(progress, "Jump"));
 		}
 
 		private bool ActionSlide(QuestObjectiveProgress progress)
 		{
-			bool isCompleted = false;
-			isCompleted = progress.UpdateProgress(GetStats(progress, "Slide"));
-			return isCompleted;
+			return progress.UpdateProgress(GetStats(progress, "Slide"));
 		}
 
 		private bool ActionSwitchLane(QuestObjectiveProgress progress)
 		{
-			bool isCompleted = false;
 			long stats = GetStats(progress, "SwitchLane");
-			isCompleted = progress.UpdateProgress(stats);
-			return isCompleted;
+			return progress.UpdateProgress(stats);
 		}
 
 		private bool ActionDefeatMob(QuestObjectiveProgress progress)
 		{
-			bool isCompleted = false;
 			long stats = GetStats(progress, "DefeatMob");
-			isCompleted = progress.UpdateProgress(stats);
-			return isCompleted;
+			return progress.UpdateProgress(stats);
 		}
 
 		private bool ActionDie(QuestObjectiveProgress progress)
 		{
-			bool isCompleted = false;
 			var deathType = progress.Objective.DeathBy.As<DeathMethod>();
 			GameOverType gameOverType = GameOverType.Quit;
 
@@ -633,36 +620,28 @@ namespace Drarevio.Game.LionRush
 			}
 
 			long stats = GetStats(progress, gameOverType.Name());
-			isCompleted = progress.UpdateProgress(stats);
-			return isCompleted;
+			return progress.UpdateProgress(stats);
 		}
 
 		private bool ActionRevive(QuestObjectiveProgress progress)
 		{
-			bool isCompleted = false;
 			long stats = GetStats(progress, "Revive");
-			isCompleted = progress.UpdateProgress(stats);
-			return isCompleted;
+			return progress.UpdateProgress(stats);
 		}
 
 		private bool ActionActivatePowerUp(QuestObjectiveProgress progress)
 		{
-			bool isCompleted = false;
-
 			var usingPower = progress.Objective.UsingPowerUp.As<PowerUp>();
 			LionRushPowerUpType target = (LionRushPowerUpType)Enum.Parse(typeof(LionRushPowerUpType), usingPower.Name);
 			PowerUpTypes powerUpType = (PowerUpTypes)target;
 			
 			long stats = GetStats(progress, powerUpType);
 
-			isCompleted = progress.UpdateProgress(stats);
-			return isCompleted;
+			return progress.UpdateProgress(stats);
 		}
 
 		private bool ActionWinCoin(QuestObjectiveProgress progress)
 		{
-			bool isCompleted = false;
-
 			long stats = 0L;
 
 			if(progress.Objective.InSingleRun)
@@ -676,17 +655,14 @@ namespace Drarevio.Game.LionRush
 				stats = CurrentStats.Coins + (GamePersistent.GetCacheInterface.Stats.TotalCoins ?? 0L);
 			}
 
-			isCompleted = progress.UpdateProgress(stats);
-			return isCompleted;
+			return progress.UpdateProgress(stats);
 		}
 		
 		private bool ActionCompleteQuest(QuestObjectiveProgress progress)
 		{
-			bool isCompleted = false;
 			// Progress is the number of achieved quests, so a quest whose bit is already set
 			// contributes to its own count.
-			isCompleted = progress.UpdateProgress(QuestTracker.Instance.Achievement.AchievementCount);
-			return isCompleted;
+			return progress.UpdateProgress(QuestTracker.Instance.Achievement.AchievementCount);
 		}
 		
 		private bool ActionCompleteTheme(QuestObjectiveProgress progress)
