@@ -128,8 +128,7 @@ namespace Drarevio.Game.LionRush
             {
                 return null;
             }
-            PlayMakerFSM item = this.CutsceneList[key];
-            return item;
+            return this.CutsceneList[key];
         }
 
         /// <summary>
