@@ -882,12 +882,12 @@ namespace Drarevio.Game.LionRush
 
                     foreach (FieldInfo member in members)
                     {
-                        Type nullType = member.FieldType;
+                        Type targetType = member.FieldType;
 
                         // if nullable
                         if (member.FieldType.IsGenericType && member.FieldType.GetGenericTypeDefinition() == typeof(Nullable<>))
                         {
-                            nullType = Nullable.GetUnderlyingType(nullType);
+                            targetType = Nullable.GetUnderlyingType(targetType);
                         }
 
                         try
@@ -895,7 +895,7 @@ namespace Drarevio.Game.LionRush
                             // A null JSON value leaves the field at its constructor default.
                             if (dictionary[member.Name] != null)
                             {
-                                member.SetValue(data, Convert.ChangeType(dictionary[member.Name].ToString(), nullType));
+                                member.SetValue(data, Convert.ChangeType(dictionary[member.Name].ToString(), targetType));
                             }
                         }
                         catch (KeyNotFoundException)                      // schema change
@@ -904,7 +904,7 @@ namespace Drarevio.Game.LionRush
                         }
                         catch (FormatException e)
                         {
-                            DrarevioDebug.LogError(datum.Name, nullType.Name, member.Name);
+                            DrarevioDebug.LogError(datum.Name, targetType.Name, member.Name);
                             DrarevioDebug.LogError(e.Message);
                             data = null;
                             break;
