@@ -43,10 +43,10 @@ namespace Drarevio.Game.LionRush
         {
             // Coming back here after LoginFailure disables auto sign-in, so a failed login cannot
             // loop straight back into AttemptLogin.
-            bool autoSiginAvailable = !GameRoot.GameFSM.CurrentTransitionID.Equals(GameTransitionEvent.LoginFailure.Name()) &&
+            bool autoSignInAvailable = !GameRoot.GameFSM.CurrentTransitionID.Equals(GameTransitionEvent.LoginFailure.Name()) &&
                                       !string.IsNullOrEmpty(MultiPlatformHelper.GetPlayerId());
 
-            if (autoSiginAvailable)
+            if (autoSignInAvailable)
             {
                 ConnectionController.Instance.Setup();
                 // A cached profile from a different portal country counts as stale: the cache is
@@ -57,17 +57,17 @@ namespace Drarevio.Game.LionRush
                 {
                     if (cachedCountryCode.Equals(ConnectionController.ResolvedPortalCountry.CountryCode))
                     {
-                        autoSiginAvailable = true;
+                        autoSignInAvailable = true;
                     }
                     else
                     {
-                        autoSiginAvailable = false;
+                        autoSignInAvailable = false;
                         GamePersistent.GetCacheInterface.CleanAllPersistent();
                     }
                 }
             }
 
-            if (autoSiginAvailable)
+            if (autoSignInAvailable)
             {
                 GameMessageHelper.SendFSMTransitionEvent(GameTransitionEvent.AttemptLogin);
             }
