@@ -10,7 +10,7 @@ namespace Drarevio.Game.LionRush
     public class GameStateRestart : GameStateBehaviourBase
     {
         #region Attributes and Properties
-        PlatformAssistant bottomPlatformAssistent;
+        PlatformAssistant bottomPlatformAssistant;
         GameState previousStateId;
         StateActionDelegatorString delegateAction;
         #endregion
@@ -44,7 +44,7 @@ namespace Drarevio.Game.LionRush
 
             // Falls back to the score summary when the previous state name does not parse.
             previousStateId = StateAccessor.StateObject.PreviousStateID.ToEnumValue(GameState.ScoreSummary);
-            bottomPlatformAssistent = null;
+            bottomPlatformAssistant = null;
 
             StateAccessor.StateObject.IsOnetimeUpdate = true;
 
@@ -75,15 +75,15 @@ namespace Drarevio.Game.LionRush
             float z = 0;
             while (true)
             {
-                bottomPlatformAssistent = platform.getGameObject().GetComponent<PlatformAssistant>();
+                bottomPlatformAssistant = platform.getGameObject().GetComponent<PlatformAssistant>();
                 // Jump platforms are skipped unless they are the current one, so their obstacles
                 // stay and their distance is not counted.
-                if (bottomPlatformAssistent.PlatformAssistantType != PlatformType.PlatformJump || platform == PlatformObject.CurrentPlatform)
+                if (bottomPlatformAssistant.PlatformAssistantType != PlatformType.PlatformJump || platform == PlatformObject.CurrentPlatform)
                 {
-                    z += bottomPlatformAssistent.DeltaDistance;
+                    z += bottomPlatformAssistant.DeltaDistance;
 
-                    bottomPlatformAssistent.DisableObstacles();
-                    bottomPlatformAssistent.Reset();
+                    bottomPlatformAssistant.DisableObstacles();
+                    bottomPlatformAssistant.Reset();
 
                     if (platform == PlatformObject.CurrentPlatform)
                     {
