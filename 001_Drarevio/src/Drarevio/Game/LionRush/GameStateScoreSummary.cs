@@ -89,7 +89,7 @@ namespace Drarevio.Game.LionRush
 
         IEnumerator UpdateScore(GameStats currentStats, LevelStats currentSectionTotal)
         {
-            AudioPlayerManager.SFXPlayer.Play((SFXFrontEnd)SFXFrontEnd.ScoreCount);
+            AudioPlayerManager.SFXPlayer.Play(SFXFrontEnd.ScoreCount);
 
             yield return StartCoroutine(this.ScoreBoard.DisplayStepCount(currentSectionTotal.StatCount["RunStep"]));
             yield return StartCoroutine(this.ScoreBoard.DisplayOrbCollections(currentSectionTotal.StatCount["CollectOrb"]));
@@ -132,7 +132,7 @@ namespace Drarevio.Game.LionRush
 
         IEnumerator UpdatePortalCoins(GameStats currentStats, LevelStats currentSectionTotal)
         {
-            AudioPlayerManager.SFXPlayer.Play((SFXFrontEnd)SFXFrontEnd.ScoreCount);
+            AudioPlayerManager.SFXPlayer.Play(SFXFrontEnd.ScoreCount);
 
             // The coin countdown is not awaited, so it runs together with the portal coin
             // animation.
