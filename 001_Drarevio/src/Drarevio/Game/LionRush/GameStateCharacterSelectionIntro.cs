@@ -25,7 +25,7 @@ namespace Drarevio.Game.LionRush
 
 			IntroCutscene = CutSceneManager.Instance.ActivateCutscene(CurrentCutscene);
             // The start event's result is not checked; a missing event does not stop the state.
-            bool success = CutSceneManager.Instance.SendEvent(CurrentCutscene, CutSceneStartEventName);
+            CutSceneManager.Instance.SendEvent(CurrentCutscene, CutSceneStartEventName);
 			
 			Library.Event.GameMessenger.SendMessage(GameMessageKey.LogoDisplay.Name(), GameMessageParameterKey.Tween.Name());
 
