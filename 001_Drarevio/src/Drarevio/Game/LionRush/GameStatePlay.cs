@@ -72,9 +72,9 @@ namespace Drarevio.Game.LionRush
                 System.DateTime next = GamePersistent.GetCacheInterface.DailySpin.ResetAt.Value;
                 // A value of zero or more means the reset time has already passed, so the step
                 // multiplier is used up.
-                long timeLeft = now.Ticks - next.Ticks;
+                long timeSinceReset = now.Ticks - next.Ticks;
 
-                if (timeLeft >= 0)
+                if (timeSinceReset >= 0)
                 {
                     GamePersistent.GetCacheInterface.UseStepMultiplier();
                 }
