@@ -54,7 +54,7 @@ namespace Drarevio.Game.LionRush
             // always returns.
             try
             {
-                UpdateAchivement(GamePersistent.GetCacheInterface.PlayerProfile.QuestAchievement);
+                UpdateAchievement(GamePersistent.GetCacheInterface.PlayerProfile.QuestAchievement);
                 UpdateQuestView(GameMessageParameterKey.CreateQuestObjectiveView);
             }
             catch (System.Exception error)
@@ -64,7 +64,7 @@ namespace Drarevio.Game.LionRush
         }
         public void Clean()
         {
-            UpdateAchivement(null);
+            UpdateAchievement(null);
         }
 
         public void UpdateQuestView(GameMessageParameterKey messageContent)
@@ -77,7 +77,7 @@ namespace Drarevio.Game.LionRush
         /// The first call builds the achievement from the quest specs; later calls only reload it
         /// from the cache string, so QuestSpecData must be set before the first call.
         /// </summary>
-        public void UpdateAchivement(string cacheString)
+        public void UpdateAchievement(string cacheString)
         {
             if (Achievement == null)
             {
