@@ -21,7 +21,7 @@ namespace Drarevio.Game.LionRush
         private Action PostTweenAction = () => { };
         private Dictionary<string, Action> ActionDelegate;
 
-        private GameTransitionEvent TranstionEvent { get; set; }
+        private GameTransitionEvent TransitionEvent { get; set; }
 
         public bool NotTweenPlayGroup;
 
@@ -64,7 +64,7 @@ namespace Drarevio.Game.LionRush
 
         private void Awake()
         {
-            TranstionEvent = GameTransitionEvent.None;
+            TransitionEvent = GameTransitionEvent.None;
             OnFinishDelegate = new EventDelegate(OnHide);
         }
 
@@ -91,7 +91,7 @@ namespace Drarevio.Game.LionRush
 
         private void ShowUIPresentation()
         {
-            TranstionEvent = GameTransitionEvent.None;
+            TransitionEvent = GameTransitionEvent.None;
             var panel = this.gameObject.GetComponent<UIPanel>();
             if (panel != null)
             {
@@ -144,17 +144,17 @@ namespace Drarevio.Game.LionRush
         {
             // The transition is held until OnTweenFinished, so the FSM changes state only after
             // the hide animation.
-            TranstionEvent = transition;
+            TransitionEvent = transition;
             HideUIPresentation();
         }
 
         public void OnTweenFinished()
         {
             // Cleared after sending, so each requested transition fires at most once.
-            if (TranstionEvent != GameTransitionEvent.None)
+            if (TransitionEvent != GameTransitionEvent.None)
             {
-                GameMessageHelper.SendFSMTransitionEvent(TranstionEvent);
-                TranstionEvent = GameTransitionEvent.None;
+                GameMessageHelper.SendFSMTransitionEvent(TransitionEvent);
+                TransitionEvent = GameTransitionEvent.None;
             }
             PostTweenAction();
         }
