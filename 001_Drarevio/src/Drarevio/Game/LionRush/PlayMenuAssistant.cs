@@ -18,25 +18,25 @@ namespace Drarevio.Game.LionRush
 
 		const string LocalizeKeyPlayNormal = "menu_play";
 		const string LocalizeKeyPlayAgain = "score_runagain";
-		private List<GameMessageListener> playMenuAssistant;
+		private List<GameMessageListener> messageListeners;
 		private WaitForFixedUpdate waitUntilActivated = new WaitForFixedUpdate();
 
 		private void Start ()
         {
 			// Listeners are created in Start and cleared on destroy; a second Start would add them
 			// again.
-			if (playMenuAssistant == null)
-                playMenuAssistant = new List<GameMessageListener>();
+			if (messageListeners == null)
+                messageListeners = new List<GameMessageListener>();
 
-            playMenuAssistant.Add(new GameMessageListener(GameMessageKey.PlayMenu.Name(), OnPlayMenuRunAgain));
-            playMenuAssistant.Add(new GameMessageListener(GameMessageKey.Options.Name(), OnPlayMenuNormal));
-            playMenuAssistant.Add(new GameMessageListener(GameMessageKey.Progress.Name(), OnPlayMenuNormal));
-            playMenuAssistant.Add(new GameMessageListener(GameMessageKey.DailySpin.Name(), OnPlayMenuNormal));
+            messageListeners.Add(new GameMessageListener(GameMessageKey.PlayMenu.Name(), OnPlayMenuRunAgain));
+            messageListeners.Add(new GameMessageListener(GameMessageKey.Options.Name(), OnPlayMenuNormal));
+            messageListeners.Add(new GameMessageListener(GameMessageKey.Progress.Name(), OnPlayMenuNormal));
+            messageListeners.Add(new GameMessageListener(GameMessageKey.DailySpin.Name(), OnPlayMenuNormal));
         }
 
 		private void OnDestroy()
 		{
-            playMenuAssistant.Clear();
+            messageListeners.Clear();
 		}
 
         private bool OnPlayMenuRunAgain(GameMessage message)
