@@ -33,8 +33,8 @@ namespace Drarevio.Game.LionRush
         {
             // The sender must be a GameObject carrying an ISignInSuggestionCallback, otherwise the
             // cast or the call throws.
-            var startedComponent = (GameObject) msgInstance.Sender;
-            var caller = (ISignInSuggestionCallback) startedComponent.GetComponent(typeof(ISignInSuggestionCallback));
+            var senderObject = (GameObject) msgInstance.Sender;
+            var caller = (ISignInSuggestionCallback) senderObject.GetComponent(typeof(ISignInSuggestionCallback));
             // Disposed before asking, so one message shows the popup at most once.
             SignInSuggestionListener.Dispose();
             SuggestSignIn(caller.OnAnswered);
@@ -59,8 +59,8 @@ namespace Drarevio.Game.LionRush
                     key = "menu_mmog";
 		            try
 		            {
-		                string wpm = ConnectionController.GetIntellectualProperty().MMOG;
-		                localData.Parameters =new string[]{ wpm };
+		                string mmogName = ConnectionController.GetIntellectualProperty().MMOG;
+		                localData.Parameters =new string[]{ mmogName };
 		            }
 		            catch (System.Exception ex)
 		            {
@@ -84,8 +84,8 @@ namespace Drarevio.Game.LionRush
 			bool mightShow = !ConnectionController.Instance.IsUserSignedIn;
 			if(mightShow)
 			{
-				var ssuComp = msgSender.GetComponent<SignInSuggestionAssistant>();
-                IGameMessageListener listener = ssuComp.SignInSuggestionListener;
+				var assistant = msgSender.GetComponent<SignInSuggestionAssistant>();
+                IGameMessageListener listener = assistant.SignInSuggestionListener;
 				var msgInstance = GameMessageHelper.GetMessage(messageKey, messageContent, listener);
 				msgInstance.Sender = msgSender;
 				GameMessenger.SendMessage(msgInstance);
