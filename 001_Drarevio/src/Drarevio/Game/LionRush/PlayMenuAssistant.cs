@@ -41,27 +41,23 @@ namespace Drarevio.Game.LionRush
 
         private bool OnPlayMenuRunAgain(GameMessage message)
         {
-            bool rtn = true;
-            
             // Only Show messages change the label; others are accepted with true and no effect.
             if ( message.Message.ToEnumValue<GameMessageParameterKey>() == GameMessageParameterKey.Show )
 			{
 				StartCoroutine( LocalizeButton( LocalizeKeyPlayAgain ) );
 			}
 			
-            return rtn;
+            return true;
 		}		
 
         private bool OnPlayMenuNormal(GameMessage message)
         {
-            bool rtn = true;
-			
             if ( message.Message.ToEnumValue<GameMessageParameterKey>() == GameMessageParameterKey.Show )
 			{
 				StartCoroutine( LocalizeButton( LocalizeKeyPlayNormal ) );
 			}
 			
-            return rtn;
+            return true;
 		}
 
 		/// <summary>
