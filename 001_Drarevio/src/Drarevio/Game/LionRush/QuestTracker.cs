@@ -175,7 +175,6 @@ namespace Drarevio.Game.LionRush
         /// </summary>
         public int UpdateProgress()
         {
-            int result = 0;
             QuestProgress progress = null;
             
             // Finished quests are removed in a second pass, because removing keys while
@@ -203,7 +202,7 @@ namespace Drarevio.Game.LionRush
                 achievementIndex++;
             }
 
-            return result;
+            return 0;
         }
 
         /// <summary>
@@ -212,8 +211,6 @@ namespace Drarevio.Game.LionRush
         /// </summary>
         public int UpdatePostProgress()
         {
-            int result = 0;            
-            
             foreach (QuestProgress progress in Achievement.PostQuestProgressList)
             {
                 progress.UpdateProgress();
@@ -234,7 +231,7 @@ namespace Drarevio.Game.LionRush
                 achievementIndex++;
             }
 
-            return result;
+            return 0;
         }
     }
 }
