@@ -120,7 +120,7 @@ namespace Drarevio.Game.LionRush
 
 		public QuestObjectiveView CreateObjectiveViewInstance(GameData.LionRush.LionRushQuest questSpec)
 		{
-			GameObject instance = Instantiate(ObjectiveViewTemplate.gameObject) as GameObject;
+			GameObject instance = Instantiate(ObjectiveViewTemplate.gameObject);
 			// Instances become siblings of the template under its parent.
 			instance.transform.parent = ObjectiveViewParent;
 			instance.transform.localScale = Vector3.one;

@@ -77,7 +77,7 @@ namespace Drarevio.Game.LionRush
 
 		public QuestObjectiveView CreateObjectiveViewInstance(GameData.LionRush.LionRushQuest questSpec)
 		{
-			GameObject instance = Instantiate(ObjectiveViewTemplate.gameObject) as GameObject;
+			GameObject instance = Instantiate(ObjectiveViewTemplate.gameObject);
 			instance.SetActive(true);
 			instance.name = string.Format("{0:D2}.{1}", questSpec.Order, questSpec.Name);
 
