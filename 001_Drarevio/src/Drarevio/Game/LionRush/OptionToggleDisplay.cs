@@ -107,10 +107,10 @@ namespace Drarevio.Game.LionRush
                 yield return new UnityEngine.WaitForEndOfFrame();
             }
 
-            this.ToggleIcon(this.OptionIcons[0], OptionType.Music, option.OptionMusic);
-            this.ToggleIcon(this.OptionIcons[1], OptionType.SFX, option.OptionSFX);
-            this.ToggleIcon(this.OptionIcons[2], OptionType.Tutorial, option.OptionTutorial);
-            this.ToggleIcon(this.OptionIcons[3], OptionType.Graphics, option.OptionGraphics);
+            this.ToggleIcon(this.OptionIcons[(int)OptionType.Music], OptionType.Music, option.OptionMusic);
+            this.ToggleIcon(this.OptionIcons[(int)OptionType.SFX], OptionType.SFX, option.OptionSFX);
+            this.ToggleIcon(this.OptionIcons[(int)OptionType.Tutorial], OptionType.Tutorial, option.OptionTutorial);
+            this.ToggleIcon(this.OptionIcons[(int)OptionType.Graphics], OptionType.Graphics, option.OptionGraphics);
 
             this.ToggleLogin(this.OptionIcons[4], option.OptionLogin);
         }
