@@ -69,7 +69,7 @@ namespace Drarevio.Game.LionRush
         public GameObject QuestViewObject;
         public GameObject StatsViewObject;
         #endregion
-        private QuestListViewTracker questView;
+        private QuestListViewTracker questViewTracker;
         #endregion
 
         #region MonoBehavior Event
@@ -80,17 +80,17 @@ namespace Drarevio.Game.LionRush
             ToggleQuestViewDelegate = new EventDelegate(this.RefreshQuest);
             ToggleStatsViewDelegate = new EventDelegate(this.RefreshStats);
 
-            this.questView = new QuestListViewTracker(this.QuestProgressView);
+            this.questViewTracker = new QuestListViewTracker(this.QuestProgressView);
 
             // The tracker is registered alongside this object and removed in OnDestroy, because
             // nothing else holds it.
-            GameMessenger.RegisterMessageClient(this.questView);
+            GameMessenger.RegisterMessageClient(this.questViewTracker);
             GameMessenger.RegisterMessageClient(this);
         }
 
         void OnDestroy()
         {
-            GameMessenger.UnregisterMessageClient(this.questView);
+            GameMessenger.UnregisterMessageClient(this.questViewTracker);
             GameMessenger.UnregisterMessageClient(this);
 
             this.ToggleQuestViewDelegate = null;
