@@ -13,7 +13,7 @@ public class PortalCodeProvider
 
 	private static readonly string PORTAL_PRODUCTION_DEFAULT = "Max_EN"; 
 	
-	public static string ISOCounrtyToPortalCountyMappingTable { get; set; }
+	public static string ISOCountryToPortalCountryMappingTable { get; set; }
 	private static List<RealCountryPortalCountryData> _records;
 	
 	/// <summary>
@@ -28,15 +28,15 @@ public class PortalCodeProvider
 
 			// A table assigned to the property beforehand takes priority over the bundled
 			// resource.
-			if(string.IsNullOrEmpty(ISOCounrtyToPortalCountyMappingTable))
+			if(string.IsNullOrEmpty(ISOCountryToPortalCountryMappingTable))
 			{
 				var asset = Resources.Load(DataFullPath) as TextAsset;
-				ISOCounrtyToPortalCountyMappingTable = asset.text.Trim(); 
+				ISOCountryToPortalCountryMappingTable = asset.text.Trim(); 
 			}
 
 			// The CSV reader is told the first line is a header, so it is never stored as a
 			// record; each row must have at least four columns.
-			using(StringReader fileReader = new StringReader(ISOCounrtyToPortalCountyMappingTable))
+			using(StringReader fileReader = new StringReader(ISOCountryToPortalCountryMappingTable))
             {
 				using(var csv = new LumenWorks.Framework.IO.Csv.CsvReader(fileReader, true))
 				{

@@ -108,7 +108,7 @@ namespace Drarevio.Library.Data
 					
 				TextAsset ISOCountryToPortalTable = patchJsonDataList.Find(delegate(TextAsset Data) { return (Data.name.Equals(@"ISOCountyToPortalCountry")); });
 				if(ISOCountryToPortalTable != null)
-					PortalCodeProvider.ISOCounrtyToPortalCountyMappingTable = ISOCountryToPortalTable.text.Trim();
+					PortalCodeProvider.ISOCountryToPortalCountryMappingTable = ISOCountryToPortalTable.text.Trim();
 			}
 			
 			yield return null;
