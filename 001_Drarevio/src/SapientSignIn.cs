@@ -46,7 +46,7 @@ public abstract class SapientSignIn
 			DrarevioDebug.LogError("unexpected invoke to callback.");
 			return;
 		}
-		var rtn = new SapientSignInResult();
+		var result = new SapientSignInResult();
 
 		// This implementation relies on the fact that all escaped-characters
 		// returned from Unity->Mobile side is any space (converted to "%20"
@@ -56,15 +56,15 @@ public abstract class SapientSignIn
 			DrarevioDebug.LogError("playerId received is null.");
 			
 			if (!String.IsNullOrEmpty(status))
-				rtn.Error = status;
+				result.Error = status;
 		}
 
 		// Error is set only when playerId is null; the callback is cleared before it runs, so a
 		// later invocation only logs an error, and a new attempt made from inside it keeps its own.
-		rtn.PlayerId = ShouldUnEscapePlayerId ? Uri.UnescapeDataString(playerId) : playerId;
+		result.PlayerId = ShouldUnEscapePlayerId ? Uri.UnescapeDataString(playerId) : playerId;
 		var callback = _callback;
 		_callback = null;
-		callback(rtn);
+		callback(result);
 	}
 	
 	/// <summary>
