@@ -86,17 +86,16 @@ public class UnityToWebViewManager : DrarevioMonoBehaviour
 
 	private int CalculateBottomInsetHeight()
 	{
-		float rtn = DEFAULT_HEIGHT;
+		float insetHeight = DEFAULT_HEIGHT;
 		var frontEndRoot = FrontEndAssistant.FrontEndRoot;
 		
 		if (frontEndRoot != null)
 		{
 			// Scales the 120 reference inset to the real screen, e.g. a 1920-high screen with
 			// manualHeight 960 gives 240.
-			var realtimeHeight = (float)Screen.height * DEFAULT_HEIGHT / frontEndRoot.manualHeight;
-			rtn = realtimeHeight;
+			insetHeight = (float)Screen.height * DEFAULT_HEIGHT / frontEndRoot.manualHeight;
 		}
-		return Mathf.FloorToInt(rtn);
+		return Mathf.FloorToInt(insetHeight);
 	}
 
 	public void AttemptLogin(Action<string, string> callback, string loginUrl, NameValueCollection headers)
