@@ -90,8 +90,8 @@ public static class LionRushExtensions
             // a null check.
             foreach (var item in objList)
             {
-                LionRushObjective obj = item.As<LionRushObjective>();
-                _export.AppendLine(obj.AsFormattedForExport());
+                LionRushObjective objective = item.As<LionRushObjective>();
+                _export.AppendLine(objective.AsFormattedForExport());
             }
         }
 
@@ -131,15 +131,15 @@ public static class LionRushExtensions
         if (usingPowerUp != null)
         {
             // The cast result is used without a null check, so UsingPowerUp has to hold a PowerUp.
-            PowerUp vpup = usingPowerUp.As<PowerUp>();
-            result.Append(" ").Append(string.Format("using {0}", vpup.Name ?? "n/a"));
+            PowerUp usedPowerUp = usingPowerUp.As<PowerUp>();
+            result.Append(" ").Append(string.Format("using {0}", usedPowerUp.Name ?? "n/a"));
         }
 
         object notusingPowerUp = objective.NotUsingPowerUp;
         if (notusingPowerUp != null)
         {
-            PowerUp npup = notusingPowerUp.As<PowerUp>();
-            result.Append(" ").Append(string.Format("not using {0}", npup.Name ?? "n/a"));
+            PowerUp notUsedPowerUp = notusingPowerUp.As<PowerUp>();
+            result.Append(" ").Append(string.Format("not using {0}", notUsedPowerUp.Name ?? "n/a"));
         }
 
         if (objective.InSingleRun)
