@@ -110,10 +110,10 @@ public class AnalyticsManager
 
         // Kept as "n/a" when no GameRoot is in the scene yet.
         string buildVersion = "n/a";
-        var view = UnityEngine.Object.FindObjectOfType(typeof(Drarevio.Game.LionRush.GameRoot)) as Drarevio.Game.LionRush.GameRoot;
-        if (view != null)
+        var gameRoot = UnityEngine.Object.FindObjectOfType(typeof(Drarevio.Game.LionRush.GameRoot)) as Drarevio.Game.LionRush.GameRoot;
+        if (gameRoot != null)
         {
-            buildVersion = view.BuildVersion;
+            buildVersion = gameRoot.BuildVersion;
         }
 
         // Initialise must come before AddAccount, because each tracker copies the app name and
