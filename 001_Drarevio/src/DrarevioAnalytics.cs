@@ -206,12 +206,12 @@ public class DrarevioAnalytics : MonoBehaviour
 		// follows the same pattern.
 		yield return new WaitForEndOfFrame();
 
-		AndroidJavaClass ajc = new AndroidJavaClass(@"com.unity3d.player.UnityPlayer");
-		AndroidJavaObject ajo = ajc.GetStatic<AndroidJavaObject>(@"currentActivity");
+		AndroidJavaClass unityPlayer = new AndroidJavaClass(@"com.unity3d.player.UnityPlayer");
+		AndroidJavaObject currentActivity = unityPlayer.GetStatic<AndroidJavaObject>(@"currentActivity");
 		AndroidJavaClass wrapper = new AndroidJavaClass(@"com.c4m.gawrapper.GAITrackerWrapper");
 		// The argument order and types must match the Java createTracker signature exactly, or the
 		// JNI lookup fails at run time.
-		wrapper.CallStatic("createTracker", ajo, trackingId, _appName, _appVersion, _forceSSL, _debug);
+		wrapper.CallStatic("createTracker", currentActivity, trackingId, _appName, _appVersion, _forceSSL, _debug);
 
 		// Added only after the Java call returns, so if that call throws the id is never recorded.
 		_trackingList.Add(trackingId);
