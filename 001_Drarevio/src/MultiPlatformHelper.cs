@@ -18,8 +18,7 @@ public class MultiPlatformHelper
         if (OverrideCountry)
             if (OverrideCountries != null && OverrideCountries.Count > 0)
             {
-                string currentCountryCode = OverrideCountries.Current.CountryCode;
-                return currentCountryCode;
+                return OverrideCountries.Current.CountryCode;
             }
 
         return GetSapientCountryFromMobile();
