@@ -16,7 +16,6 @@ public class NavigableList<T> : List<T> {
 	/// </summary>
 	public T Current {
 		get {
-			int Count = this.Count;
 			// The count check keeps an empty list from being indexed; an empty list yields
 			// default(T).
 			return Count > 0 ? this[_index] : default(T);
