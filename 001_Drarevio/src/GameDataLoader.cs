@@ -115,7 +115,6 @@ public class GameDataLoader : MonoBehaviour, IInitializerTaskComplete
 		_download = new WWW(path);
 		yield return StartCoroutine(DownloadFile(_download));
 
-		string responseObject = null;
 		if (!string.IsNullOrEmpty(_download.error))
 		{
 			DrarevioDebug.LogError(_download.error);
@@ -124,8 +123,7 @@ public class GameDataLoader : MonoBehaviour, IInitializerTaskComplete
 		{
 			try
 			{
-				responseObject = _download.text;
-				callback(responseObject);
+				callback(_download.text);
 			}
 			catch (Exception e)
 			{
