@@ -38,8 +38,7 @@ namespace GameData.LionRush
 		{
 			if((quest != null) && (quest.Objectives != null) && (quest.Objectives.Count > 0))
 			{
-				var objectiveBase = quest.Objectives[0];
-				var objectiveSpec = objectiveBase.As<LionRushObjective>();
+				var objectiveSpec = quest.Objectives[0].As<LionRushObjective>();
 				if (objectiveSpec != null)
 				{
 					return objectiveSpec.Amount;
