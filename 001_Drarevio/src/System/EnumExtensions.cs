@@ -58,7 +58,7 @@ namespace System
            where T : struct, IConvertible
            where S : Attribute
         {
-            Attribute[] Attributes = (Attribute[])
+            Attribute[] Attributes =
             Attribute.GetCustomAttributes(
 		        typeof(T).GetField(
 		            value.ToString(),
@@ -83,7 +83,7 @@ namespace System
         static public System.ComponentModel.Descriptor GetDescriptor<EnumType>(this EnumType value)
             where EnumType : struct, IConvertible
         {
-            Attribute[] Attributes = (Attribute[])
+            Attribute[] Attributes =
             Attribute.GetCustomAttributes(
                         typeof(EnumType).GetField(value.ToString(),
                                                 BindingFlags.Static | BindingFlags.Public),
@@ -104,7 +104,7 @@ namespace System
             where EnumType : struct, IConvertible
         {
             // Inherited attributes are included here; other attributes on the member are left out.
-            Attribute[] Attributes = (Attribute[])
+            Attribute[] Attributes =
             Attribute.GetCustomAttributes(
                         typeof(EnumType).GetField(value.ToString(),
                                                 BindingFlags.Static | BindingFlags.Public),
