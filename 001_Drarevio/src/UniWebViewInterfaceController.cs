@@ -19,15 +19,15 @@ public class UniWebViewInterfaceController : DrarevioMonoBehaviour {
 		}
 	}
 	protected override void HandleEnabled() {
-		UnityToWebViewManager.OnWebViewChangedVisibility += new System.Action<bool>(HandleWebViewChangedVisibility);
-		EventDelegate.Add(ClosingButton.onClick, new EventDelegate.Callback(HandleClickOnButton));
+		UnityToWebViewManager.OnWebViewChangedVisibility += HandleWebViewChangedVisibility;
+		EventDelegate.Add(ClosingButton.onClick, HandleClickOnButton);
 		base.HandleEnabled();
 	}
 	protected override void HandleDisabled() {
 		// A fresh delegate still unsubscribes, because delegates compare equal by target and
 		// method.
-		UnityToWebViewManager.OnWebViewChangedVisibility -= new System.Action<bool>(HandleWebViewChangedVisibility);
-		EventDelegate.Remove(ClosingButton.onClick, new EventDelegate.Callback(HandleClickOnButton));
+		UnityToWebViewManager.OnWebViewChangedVisibility -= HandleWebViewChangedVisibility;
+		EventDelegate.Remove(ClosingButton.onClick, HandleClickOnButton);
 		base.HandleDisabled();
 	}
 	private void HandleClickOnButton() {
