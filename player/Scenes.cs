@@ -1,5 +1,5 @@
 // The scenes "Loading", "Game" and "Empty", built in code where Unity loads them from scene files:
-// the objects and inspector fields of JOBS.md section C. There is no art: a sprite is its name, a
+// the objects the scripts need, with their inspector fields. There is no art: a sprite is its name, a
 // font a UIFont with its reading direction, an audio clip its name. Every widget is on the UI layer.
 using System;
 using System.Collections.Generic;
