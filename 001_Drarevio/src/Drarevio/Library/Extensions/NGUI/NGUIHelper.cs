@@ -64,8 +64,8 @@ namespace Drarevio.Library.Extensions.NGUI
 			UIEventListener listenerComponent = UIEventListener.Get(link.ButtonObject);
 			listenerComponent.onClick += link.Handler;
 			// The global click relay is kept once per button, however many links it has.
-			listenerComponent.onClick -= HadleClickOnAnyButton;
-			listenerComponent.onClick += HadleClickOnAnyButton;
+			listenerComponent.onClick -= HandleClickOnAnyButton;
+			listenerComponent.onClick += HandleClickOnAnyButton;
 			
 			_buttonLinksSubscribed.Enqueue(link);
 		}
@@ -74,7 +74,7 @@ namespace Drarevio.Library.Extensions.NGUI
 		{
 			UIEventListener listenerComponent = UIEventListener.Get(link.ButtonObject);
 			listenerComponent.onClick -= link.Handler;
-			listenerComponent.onClick -= HadleClickOnAnyButton;
+			listenerComponent.onClick -= HandleClickOnAnyButton;
 
 			_buttonLinksUnsubscribed.Enqueue(link);
 		}
@@ -89,7 +89,7 @@ namespace Drarevio.Library.Extensions.NGUI
 			_buttonLinksUnsubscribed.Clear();
 		}
 
-		private void HadleClickOnAnyButton(GameObject button)
+		private void HandleClickOnAnyButton(GameObject button)
 		{
 			if (OnButtonClicked != null)
 			{
