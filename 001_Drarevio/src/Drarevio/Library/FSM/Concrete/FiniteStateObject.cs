@@ -29,7 +29,7 @@ namespace Drarevio.Library.FSM.Concrete
 
         public float ElapsedTime { get; private set; }
 
-        public float UpdateDetlaTime { get; private set; }
+        public float UpdateDeltaTime { get; private set; }
 
         public float LeaveTime { get; private set; }
 
@@ -66,19 +66,19 @@ namespace Drarevio.Library.FSM.Concrete
             // Time since the previous update. EnterState seeds ElapsedTime at 0, so the first
             // update measures from entry. Example: entry at 10.0, last elapsed 2.0, now 12.5 gives
             // a delta of 0.5 and elapsed of 2.5.
-            UpdateDetlaTime = Time.realtimeSinceStartup - EnterTime - ElapsedTime;
+            UpdateDeltaTime = Time.realtimeSinceStartup - EnterTime - ElapsedTime;
             ElapsedTime = Time.realtimeSinceStartup - EnterTime;
 
-            yield return MonoInstance.StartCoroutine(StateOwner.OnUpdate(StateID, UpdateDetlaTime, ElapsedTime));          
+            yield return MonoInstance.StartCoroutine(StateOwner.OnUpdate(StateID, UpdateDeltaTime, ElapsedTime));          
         }
 
         public override IEnumerator EnterState()
         {
             CurrentStage = Stage.Enter;
 
-            // Setting UpdateDetlaTime to the absolute start time here is overwritten by the first
+            // Setting UpdateDeltaTime to the absolute start time here is overwritten by the first
             // UpdateState, which computes a relative value.
-            EnterTime = UpdateDetlaTime = Time.realtimeSinceStartup;
+            EnterTime = UpdateDeltaTime = Time.realtimeSinceStartup;
             ElapsedTime = 0;
             IsActive = true;
 
