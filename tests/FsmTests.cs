@@ -105,7 +105,7 @@ namespace Tests
             Assert.Equal("leave Menu", log[2]);
             Assert.Equal("enter Run", log[3]);
             Assert.True(Count("update Run") > 3);
-            Assert.Equal("Run", machine.CurentStateID);
+            Assert.Equal("Run", machine.CurrentStateID);
             Assert.Equal("Menu", machine.PreviousStateID);
             Assert.Equal("Play", machine.CurrentTransitionID);
         }
@@ -134,7 +134,7 @@ namespace Tests
             Engine.Run(1f);
             Assert.Equal(updates, Count("update Menu"));
             Assert.Equal("leave Menu", log[log.Count - 1]);
-            Assert.Equal("Menu", machine.CurentStateID);
+            Assert.Equal("Menu", machine.CurrentStateID);
         }
 
         [Fact]
@@ -150,7 +150,7 @@ namespace Tests
             Engine.Run(0.5f);
             Assert.True(machine.InputEvent("Play"));
             Engine.Run(0.5f);
-            Assert.Equal("Run", machine.CurentStateID);
+            Assert.Equal("Run", machine.CurrentStateID);
         }
 
         [Fact]
@@ -170,7 +170,7 @@ namespace Tests
             var machine = Machine(("Menu", false, "Play", "Run"), ("Run", false, "Stop", "Menu"));
             Assert.True(machine.InputEvent("Play"));
             Engine.Run(0.5f);
-            Assert.Equal("Run", machine.CurentStateID);
+            Assert.Equal("Run", machine.CurrentStateID);
 
             var root = new GameObject("scene machine");
             var link = root.AddComponent<CueLink>();
@@ -190,7 +190,7 @@ namespace Tests
             steps.StartFSM();
             Assert.True(steps.InputEvent(Cue.Play));
             Engine.Run(0.5f);
-            Assert.Equal(Step.Run, steps.CurentStateID);
+            Assert.Equal(Step.Run, steps.CurrentStateID);
             Assert.All(chores, chore => Assert.True(((Chore)chore).Runs > 0));
         }
     }

@@ -42,8 +42,8 @@ namespace Tests
                 State<GameStateAuthenticationRegister>(root, GameState.CharacterSelectionIntro);
                 State<GameStateAuthenticationRegister>(root, GameState.AuthenticationModeSelection);
             });
-            Engine.RunUntil(() => GameRoot.GameFSM != earlier && GameRoot.GameFSM.CurentStateID != GameState.AuthenticationLogin.ToString(), 60f);
-            return (GameState)Enum.Parse(typeof(GameState), GameRoot.GameFSM.CurentStateID);
+            Engine.RunUntil(() => GameRoot.GameFSM != earlier && GameRoot.GameFSM.CurrentStateID != GameState.AuthenticationLogin.ToString(), 60f);
+            return (GameState)Enum.Parse(typeof(GameState), GameRoot.GameFSM.CurrentStateID);
         }
 
         private static GameStateBehaviourBase State<T>(GameRoot root, GameState id) where T : GameStateBehaviourBase

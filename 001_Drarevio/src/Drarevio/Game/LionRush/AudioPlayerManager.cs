@@ -53,7 +53,7 @@ namespace Drarevio.Game.LionRush {
         private void OnPause(bool pause) {
             // Pause events that arrive while the Revive transition leaves ReviveOption are
             // ignored, so the music keeps its current state through revival.
-            if (GameRoot.GameFSM.CurentStateID.Equals(GameState.ReviveOption.Name()) && GameRoot.GameFSM.CurrentTransitionID.Equals(GameTransitionEvent.Revive.Name()))
+            if (GameRoot.GameFSM.CurrentStateID.Equals(GameState.ReviveOption.Name()) && GameRoot.GameFSM.CurrentTransitionID.Equals(GameTransitionEvent.Revive.Name()))
                 return;
             AmbientPlayer.Pause(pause);
             BGMPlayer.Pause(pause);

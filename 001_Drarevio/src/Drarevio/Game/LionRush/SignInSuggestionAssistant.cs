@@ -43,7 +43,7 @@ namespace Drarevio.Game.LionRush
 
         public void SuggestSignIn(System.Action<bool> callback = null )
 		{
-            var state = GameRoot.GameFSM.CurentStateID.ToEnumValue<GameState>();
+            var state = GameRoot.GameFSM.CurrentStateID.ToEnumValue<GameState>();
     		LocalizableData localData = new LocalizableData();
 
     		string key;

@@ -67,7 +67,7 @@ namespace Drarevio.Library.FSM.Generic
 
         public TypeState CurrentState { get; protected set; }
 
-        public TypeStateID CurentStateID
+        public TypeStateID CurrentStateID
         {
             get
             {

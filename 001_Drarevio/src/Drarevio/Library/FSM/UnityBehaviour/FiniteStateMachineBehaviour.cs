@@ -97,7 +97,7 @@ namespace Drarevio.Library.FSM.UnityBehaviour
 
         public TypeState CurrentState { get; private set; }
 
-        public TypeStateID CurentStateID
+        public TypeStateID CurrentStateID
         {
             get {
                 return CurrentState.StateID;
