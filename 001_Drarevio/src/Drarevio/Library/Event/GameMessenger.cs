@@ -14,7 +14,7 @@ namespace Drarevio.Library.Event
 		}
 
 		// Do nothing
-		public static void Deinitalize()
+		public static void Deinitialize()
 		{
 		}
 
