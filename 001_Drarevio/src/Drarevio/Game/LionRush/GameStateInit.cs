@@ -62,7 +62,7 @@ namespace Drarevio.Game.LionRush
 				DataLoader = gameObject.GetComponent<GameDataLoader>();
 				DataLoaderAssistant = gameObject.GetComponent<GameDataLoaderAssistant>();
 				// all localized text which will be address that could cross to two + after localization db was generated, need to registered here
-                LocalizationManager.RegisterNonRTLArugment("menu_welcome", "spin_countdown", "progress_meter");
+                LocalizationManager.RegisterNonRTLArgument("menu_welcome", "spin_countdown", "progress_meter");
 
 				// InitComplete is sent by the monitor once all three initializers finish, not
 				// directly from here.

@@ -124,7 +124,7 @@ namespace Drarevio.Library.Localization
     /// If a key's arugment is another string/key, it will be translated first. If the translation result is an int, the result is the same. To prevent this, this function adds the key
     /// or string-int to a noneRTL list in which the translation result will still be processed as left-to-right.
     /// </summary>    
-    public static void RegisterNonRTLArugment(params string[] stringKeyParams)
+    public static void RegisterNonRTLArgument(params string[] stringKeyParams)
     {
         if (noneRTLArgumentList == null)
         {
