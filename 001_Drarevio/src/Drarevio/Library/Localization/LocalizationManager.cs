@@ -32,7 +32,7 @@ namespace Drarevio.Library.Localization
     private static readonly string RIGHT_TO_LEFT_CHARACTERS = "כניסהעולםשמקפאדטן.חץתב!ג:רצז,ך?ף";
 
     static List<string> rtlArguments;
-    static List<string> noneRTLArgumentList;
+    static List<string> nonRTLArgumentList;
 
     
     /// <summary>
@@ -122,20 +122,20 @@ namespace Drarevio.Library.Localization
 
     /// <summary>
     /// If a key's arugment is another string/key, it will be translated first. If the translation result is an int, the result is the same. To prevent this, this function adds the key
-    /// or string-int to a noneRTL list in which the translation result will still be processed as left-to-right.
+    /// or string-int to a nonRTL list in which the translation result will still be processed as left-to-right.
     /// </summary>    
     public static void RegisterNonRTLArgument(params string[] stringKeyParams)
     {
-        if (noneRTLArgumentList == null)
+        if (nonRTLArgumentList == null)
         {
-            noneRTLArgumentList = new List<string>();
+            nonRTLArgumentList = new List<string>();
         }
 
         foreach (string key in stringKeyParams)
         {
-            if (!noneRTLArgumentList.Contains(key))
+            if (!nonRTLArgumentList.Contains(key))
             {
-                noneRTLArgumentList.Add(key);
+                nonRTLArgumentList.Add(key);
             }
         }
     }
@@ -197,7 +197,7 @@ namespace Drarevio.Library.Localization
                 if (currentLanguage.IsRightToLeft) { // We need to convert argument strings and reverse key if needed                  
                   // An argument is reversed when it parses as an int or when the outer key is
                   // registered. For example, "250" becomes "052".
-                  if (int.TryParse(arg, out int onlyNumber) || (noneRTLArgumentList != null && noneRTLArgumentList.Contains(key))) { // We need to reverse any numbers and any key registered without RTL handling, as Arabic will process them as RTL if not.
+                  if (int.TryParse(arg, out int onlyNumber) || (nonRTLArgumentList != null && nonRTLArgumentList.Contains(key))) { // We need to reverse any numbers and any key registered without RTL handling, as Arabic will process them as RTL if not.
                     arg = ReverseString(arg); // EG "!50XP" from "50XP!"
                   }
 
