@@ -55,17 +55,16 @@ namespace Drarevio.Library.Localization
       }
 
       set {
-        LanguageType l = value;
-        long type = (int)l;
+        long type = (int)value;
         GameData.LionRush.Language language = type.As<GameData.LionRush.Language>();
         // Inactive languages throw before any state changes, so CurrentLanguage and the listeners
         // keep the previous language.
         if (!language.Active) {
-          throw new NotSupportedLanguageException($"[NotSupportedLanguageException] {l} is not supported in final release");
+          throw new NotSupportedLanguageException($"[NotSupportedLanguageException] {value} is not supported in final release");
         }
 
         CurrentLanguage = language;
-        _languageType = l;
+        _languageType = value;
 
         NotifyLanguageChange();
       }
