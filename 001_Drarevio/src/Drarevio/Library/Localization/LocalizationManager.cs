@@ -55,8 +55,8 @@ namespace Drarevio.Library.Localization
       }
 
       set {
-        long type = (int)value;
-        GameData.LionRush.Language language = type.As<GameData.LionRush.Language>();
+        long languageId = (int)value;
+        GameData.LionRush.Language language = languageId.As<GameData.LionRush.Language>();
         // Inactive languages throw before any state changes, so CurrentLanguage and the listeners
         // keep the previous language.
         if (!language.Active) {
@@ -160,8 +160,8 @@ namespace Drarevio.Library.Localization
           var languageDictionary = database[key];
 
           LanguageType language = _languageOverride == LanguageType.None ? Instance.CurrentLanguageType : _languageOverride;
-          long type = Convert.ToInt64(language);
-          GameData.LionRush.Language currentLanguage = type.As<GameData.LionRush.Language>();
+          long languageId = Convert.ToInt64(language);
+          GameData.LionRush.Language currentLanguage = languageId.As<GameData.LionRush.Language>();
           if (currentLanguage != null) {
             result.Language = currentLanguage;
             string strLanguage = currentLanguage.GoogleCode;
