@@ -379,7 +379,7 @@ namespace Drarevio.Library.Localization
 		
 		private readonly string QUOTE = "\"";
 		private readonly string DOUBLE_QUOTE = "\"\"";
-		private readonly string TRIPPLE_QUOTE = "\"\"\"";
+		private readonly string TRIPLE_QUOTE = "\"\"\"";
 
 		/// <summary>
 		/// Splits one line on commas, then rejoins quoted fields that contained commas and strips
@@ -414,7 +414,7 @@ namespace Drarevio.Library.Localization
 		            // An item ending in an escaped quote pair is still open; a lone "" counts as
 		            // an empty quoted field.
 		            if(item.EndsWith(DOUBLE_QUOTE) 
-		               && !item.EndsWith(TRIPPLE_QUOTE) 
+		               && !item.EndsWith(TRIPLE_QUOTE) 
 		               && item != DOUBLE_QUOTE)
 		            {
 		                quoteOpen = true;
