@@ -257,13 +257,13 @@ namespace Drarevio.Library.Localization
 		/// </summary>
 		private bool GetIsCharacterLeftToRight(uint characterCode)
 		{
-			bool isTrue = true;
+			bool isLeftToRight = true;
 			
 			//https://en.wikipedia.org/wiki/RTL/LTR_marks
 			//http://r12a.github.io/scripts/hebrew/unicode2.html
-			isTrue = isTrue  && !( 1424 <= characterCode && characterCode <= 1535);//Hebrew Sign https://en.wikipedia.org/wiki/Unicode_bidirectional_algorithm#List_of_possible_BIDI_directions
+			isLeftToRight = isLeftToRight  && !( 1424 <= characterCode && characterCode <= 1535);//Hebrew Sign https://en.wikipedia.org/wiki/Unicode_bidirectional_algorithm#List_of_possible_BIDI_directions
 			
-			return isTrue;
+			return isLeftToRight;
 		}
 		
 		/// <summary>
