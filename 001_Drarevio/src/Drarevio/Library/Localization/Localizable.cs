@@ -156,8 +156,7 @@ namespace Drarevio.Library.Localization
 
         private void OnLocalizationReady(IInitializerTaskComplete initializer, bool success)
         {
-            LocalizationManager LM = LocalizationManager.Instance;
-            LM.Initializer.OnCompleteCallback -= OnLocalizationReady;
+            LocalizationManager.Instance.Initializer.OnCompleteCallback -= OnLocalizationReady;
 
             Localize();
             
@@ -193,8 +192,7 @@ namespace Drarevio.Library.Localization
                 yield break;
             }
 
-            LocalizationResult result = null;
-            result = LocalizationManager.AttemptLocalization(Key, Params);
+            LocalizationResult result = LocalizationManager.AttemptLocalization(Key, Params);
 
             if (orientationHelper != null) {
                 // The label is oriented for the font it is given below, and only when the font
