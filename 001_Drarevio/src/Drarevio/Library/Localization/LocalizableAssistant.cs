@@ -16,8 +16,6 @@ namespace Drarevio.Library.Localization
         }
 
         void OnEnable() {
-            LanguageType language = LocalizationManager.Instance.CurrentLanguageType;
-
             // Skipped while the language is Unknown, meaning localization is not ready yet.
             if (LanguageType.Unknown != LocalizationManager.Instance.CurrentLanguageType) {
                 // localizable는 이벤트 FOR문을 원활하게 I.O하기 위해 Awake->OnEnable 순으로 
