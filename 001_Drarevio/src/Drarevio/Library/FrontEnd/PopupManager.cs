@@ -90,7 +90,6 @@ namespace Drarevio.Library.FrontEnd
                     new PopupOption(DEFAULT_ACCEPT_MESSAGE, null, PopupOption.Type.none)
                 };
             }
-            string[] localizationParams = data.Parameters;
 
             PopupRequest request = new PopupRequest(message, options.Cast<PopupOption>().ToList());
             request.Parameters = data.Parameters;
