@@ -91,7 +91,7 @@ namespace Drarevio.Library.FrontEnd
                 };
             }
 
-            PopupRequest request = new PopupRequest(message, options.Cast<PopupOption>().ToList());
+            PopupRequest request = new PopupRequest(message, options.ToList());
             request.Parameters = data.Parameters;
 
             _requests.Enqueue(request);
@@ -122,7 +122,7 @@ namespace Drarevio.Library.FrontEnd
 
         public static void ForceToCancel()
         {
-            GameMessenger.SendMessage(GameMessageKey.CancelDialog.Name(), (string)null);
+            GameMessenger.SendMessage(GameMessageKey.CancelDialog.Name(), null);
         }
 
         //////////////////////////////////////////////////////////////////////
