@@ -34,13 +34,8 @@ namespace Drarevio.Library.Event
 
 			try
 			{
-				Dictionary <string, GameMessageLoop.DelegateProcessMessage> messageSubscriber = MessageSubscriber;
-				string msgId = key;
-				
-				GameMessageLoop.DelegateProcessMessage subscriberList = messageSubscriber[msgId];
-
 				// Combining onto a null delegate yields just this subscriber.
-				messageSubscriber[key] = subscriberList += subscriber.ProcessMessage;
+				MessageSubscriber[key] += subscriber.ProcessMessage;
 
 
 			}
@@ -48,12 +43,7 @@ namespace Drarevio.Library.Event
 			{
 				MessageSubscriber.Add(key, null);
 				
-				Dictionary <string, GameMessageLoop.DelegateProcessMessage> messageSubscriber = MessageSubscriber;
-				string msgId = key;
-				
-				GameMessageLoop.DelegateProcessMessage subscriberList = messageSubscriber[msgId];
-				
-				messageSubscriber[key] = subscriberList += subscriber.ProcessMessage;
+				MessageSubscriber[key] += subscriber.ProcessMessage;
 				
 			}
 		}
