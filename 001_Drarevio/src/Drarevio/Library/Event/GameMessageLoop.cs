@@ -142,8 +142,7 @@ namespace Drarevio.Library.Event
 			
 			if (message.Receiver != null)
 			{
-				IGameMessageListener receiver = message.Receiver;
-				processCompleted = receiver.ProcessMessage(message);
+				processCompleted = message.Receiver.ProcessMessage(message);
 			}
 			else
 			{
