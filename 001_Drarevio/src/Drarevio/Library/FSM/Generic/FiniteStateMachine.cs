@@ -125,7 +125,7 @@ namespace Drarevio.Library.FSM.Generic
             TypeState firstState = null;
 
             if (null != StateMap && StateMap.Count > 0) {
-                IEnumerator itrStates = StateMap.Values.GetEnumerator() as IEnumerator;
+                IEnumerator itrStates = StateMap.Values.GetEnumerator();
 
                 if (null != itrStates) {
                     if (itrStates.MoveNext()) {
