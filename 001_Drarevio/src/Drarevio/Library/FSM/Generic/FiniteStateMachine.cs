@@ -306,9 +306,8 @@ namespace Drarevio.Library.FSM.Generic
                 CurrentState = outputState;
 
                 // Pass a PreviousStateID
-                TypeState currentState = CurrentState;
                 // The new state receives the ID of the state it came from.
-                currentState.PreviousStateID = PreviousStateID;
+                CurrentState.PreviousStateID = PreviousStateID;
 
                 return true; // Successfully transited to the next state
             }
