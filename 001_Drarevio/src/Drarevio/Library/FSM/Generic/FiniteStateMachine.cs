@@ -183,9 +183,7 @@ namespace Drarevio.Library.FSM.Generic
         public void RemoveState(TypeState stateInstance)
         {
             try {
-                bool removeSuccess = StateMap.Remove(stateInstance.StateID);
-                if (!removeSuccess) {
-                }
+                StateMap.Remove(stateInstance.StateID);
             }
             catch (NullReferenceException) {
                 // StateMap is null, pass
