@@ -25,103 +25,88 @@ namespace Drarevio.Library.Data
 				// is then added to the list.
 				var data = objectToStore as AmountCondition;
 				GameDataManager<AmountCondition>.List.Add(data);
-				// Reading Id through the base class; a null record throws here, after the list
-				// already holds the null.
-				GameDataObject gameData = data;
+				// A null record throws on reading its Id, after the list already holds the null.
 				// Dictionary.Add throws on a duplicate id, leaving the record in the list but not
 				// in the dictionary, so the two can disagree.
-				GameDataManager<AmountCondition>.Dictionary.Add(gameData.Id, data);
+				GameDataManager<AmountCondition>.Dictionary.Add(data.Id, data);
 			}
 			else if (dataType == typeof(AnalyticsAccount))
 			{
 				var data = objectToStore as AnalyticsAccount;
 				GameDataManager<AnalyticsAccount>.List.Add(data);
-				GameDataObject gameData = data;
-				GameDataManager<AnalyticsAccount>.Dictionary.Add(gameData.Id, data);
+				GameDataManager<AnalyticsAccount>.Dictionary.Add(data.Id, data);
 			}
 			else if (dataType == typeof(DeathMethod))
 			{
 				var data = objectToStore as DeathMethod;
 				GameDataManager<DeathMethod>.List.Add(data);
-				GameDataObject gameData = data;
-				GameDataManager<DeathMethod>.Dictionary.Add(gameData.Id, data);
+				GameDataManager<DeathMethod>.Dictionary.Add(data.Id, data);
 			}
 			else if (dataType == typeof(Language))
 			{
 				var data = objectToStore as Language;
 				GameDataManager<Language>.List.Add(data);
-				GameDataObject gameData = data;
-				GameDataManager<Language>.Dictionary.Add(gameData.Id, data);
+				GameDataManager<Language>.Dictionary.Add(data.Id, data);
 			}
 			else if (dataType == typeof(LionRushAction))
 			{
 				var data = objectToStore as LionRushAction;
 				GameDataManager<LionRushAction>.List.Add(data);
-				GameDataObject gameData = data;
-				GameDataManager<LionRushAction>.Dictionary.Add(gameData.Id, data);
+				GameDataManager<LionRushAction>.Dictionary.Add(data.Id, data);
 			}
 			else if (dataType == typeof(LionRushObjective))
 			{
 				var data = objectToStore as LionRushObjective;
 				GameDataManager<LionRushObjective>.List.Add(data);
-				GameDataObject gameData = data;
-				GameDataManager<LionRushObjective>.Dictionary.Add(gameData.Id, data);
+				GameDataManager<LionRushObjective>.Dictionary.Add(data.Id, data);
 			}
 			else if (dataType == typeof(LionRushQuest))
 			{
 				var data = objectToStore as LionRushQuest;
 				GameDataManager<LionRushQuest>.List.Add(data);
-				GameDataObject gameData = data;
-				GameDataManager<LionRushQuest>.Dictionary.Add(gameData.Id, data);
+				GameDataManager<LionRushQuest>.Dictionary.Add(data.Id, data);
 			}
 			else if (dataType == typeof(PortalCountry))
 			{
 				var data = objectToStore as PortalCountry;
 				GameDataManager<PortalCountry>.List.Add(data);
-				GameDataObject gameData = data;
-				GameDataManager<PortalCountry>.Dictionary.Add(gameData.Id, data);
+				GameDataManager<PortalCountry>.Dictionary.Add(data.Id, data);
 			}
 			else if (dataType == typeof(PortalCountryAnalyticsAccount))
 			{
 				var data = objectToStore as PortalCountryAnalyticsAccount;
 				GameDataManager<PortalCountryAnalyticsAccount>.List.Add(data);
-				GameDataObject gameData = data;
-				GameDataManager<PortalCountryAnalyticsAccount>.Dictionary.Add(gameData.Id, data);
+				GameDataManager<PortalCountryAnalyticsAccount>.Dictionary.Add(data.Id, data);
 			}
 			else if (dataType == typeof(PowerUp))
 			{
 				var data = objectToStore as PowerUp;
 				GameDataManager<PowerUp>.List.Add(data);
-				GameDataObject gameData = data;
-				GameDataManager<PowerUp>.Dictionary.Add(gameData.Id, data);
+				GameDataManager<PowerUp>.Dictionary.Add(data.Id, data);
 			}
 			else if (dataType == typeof(Theme))
 			{
 				var data = objectToStore as Theme;
 				GameDataManager<Theme>.List.Add(data);
-				GameDataObject gameData = data;
-				GameDataManager<Theme>.Dictionary.Add(gameData.Id, data);
+				GameDataManager<Theme>.Dictionary.Add(data.Id, data);
 			}
 			else if (dataType == typeof(DailySpinCondition))
 			{
 				var data = objectToStore as DailySpinCondition;
 				GameDataManager<DailySpinCondition>.List.Add(data);
-				GameDataObject gameData = data;
-				GameDataManager<DailySpinCondition>.Dictionary.Add(gameData.Id, data);
+				GameDataManager<DailySpinCondition>.Dictionary.Add(data.Id, data);
 			}
 			else if (dataType == typeof(LionRushGameRule))
 			{
 				var data = objectToStore as LionRushGameRule;
 				GameDataManager<LionRushGameRule>.List.Add(data);
-				GameDataObject gameData = data;
-				GameDataManager<LionRushGameRule>.Dictionary.Add(gameData.Id, data);
+				GameDataManager<LionRushGameRule>.Dictionary.Add(data.Id, data);
 			}
 			else if (dataType == typeof(IntellectualProperty))
 			{
 				var data = objectToStore as IntellectualProperty;
 				GameDataManager<IntellectualProperty>.List.Add(data);
-				GameDataObject gameData = data;
-				GameDataManager<IntellectualProperty>.Dictionary.Add(gameData.Id, data);
+				GameDataManager<IntellectualProperty>.Dictionary.Add(data.Id, data);
 			}
 		}
 		#endregion
