@@ -11,19 +11,19 @@ namespace Drarevio.Library.Data
 		/// </summary>
 		public static void Store <ObjectType>(object asObject) where ObjectType : class
 		{
-		 	ObjectType o = asObject as ObjectType;
-		 	if (o == null) return;	 
+		 	ObjectType record = asObject as ObjectType;
+		 	if (record == null) return;	 
 			
-			GameDataManager<ObjectType>.List.Add(o);
+			GameDataManager<ObjectType>.List.Add(record);
 			
-			GameData.GameDataObject gameObject = o as GameData.GameDataObject;
-			if (gameObject != null)
+			GameData.GameDataObject dataObject = record as GameData.GameDataObject;
+			if (dataObject != null)
 			{
 				try 
 				{
 					// On a duplicate Id the first stored item stays in the Dictionary, while the
 					// duplicate is still kept in the List.
-					GameDataManager<ObjectType>.Dictionary.Add(gameObject.Id, o);
+					GameDataManager<ObjectType>.Dictionary.Add(dataObject.Id, record);
 				} catch (System.ArgumentException) {
 				}
 			}			
