@@ -92,7 +92,7 @@ namespace Drarevio.Library.Data
 				{
 					// A patch file only replaces a bundled file with the same name; patch files
 					// with new names are ignored. The replacement goes to the end of the list.
-					int index = JsonDataList.FindIndex(each2 => each2.name.Equals(each.name));
+					int index = JsonDataList.FindIndex(bundledJson => bundledJson.name.Equals(each.name));
 					if(index >= 0)
 					{
 						JsonDataList.RemoveAt(index);
