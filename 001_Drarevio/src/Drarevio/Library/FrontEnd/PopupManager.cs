@@ -90,9 +90,8 @@ namespace Drarevio.Library.FrontEnd
                     new PopupOption(DEFAULT_ACCEPT_MESSAGE, null, PopupOption.Type.none)
                 };
             }
-            string[] localizationParams = data.Parameters;
 
-            PopupRequest request = new PopupRequest(message, options.Cast<PopupOption>().ToList());
+            PopupRequest request = new PopupRequest(message, options.ToList());
             request.Parameters = data.Parameters;
 
             _requests.Enqueue(request);
@@ -123,7 +122,7 @@ namespace Drarevio.Library.FrontEnd
 
         public static void ForceToCancel()
         {
-            GameMessenger.SendMessage(GameMessageKey.CancelDialog.Name(), (string)null);
+            GameMessenger.SendMessage(GameMessageKey.CancelDialog.Name(), null);
         }
 
         //////////////////////////////////////////////////////////////////////

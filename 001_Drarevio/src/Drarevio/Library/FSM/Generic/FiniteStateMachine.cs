@@ -67,7 +67,7 @@ namespace Drarevio.Library.FSM.Generic
 
         public TypeState CurrentState { get; protected set; }
 
-        public TypeStateID CurentStateID
+        public TypeStateID CurrentStateID
         {
             get
             {
@@ -125,7 +125,7 @@ namespace Drarevio.Library.FSM.Generic
             TypeState firstState = null;
 
             if (null != StateMap && StateMap.Count > 0) {
-                IEnumerator itrStates = StateMap.Values.GetEnumerator() as IEnumerator;
+                IEnumerator itrStates = StateMap.Values.GetEnumerator();
 
                 if (null != itrStates) {
                     if (itrStates.MoveNext()) {
@@ -183,9 +183,7 @@ namespace Drarevio.Library.FSM.Generic
         public void RemoveState(TypeState stateInstance)
         {
             try {
-                bool removeSuccess = StateMap.Remove(stateInstance.StateID);
-                if (!removeSuccess) {
-                }
+                StateMap.Remove(stateInstance.StateID);
             }
             catch (NullReferenceException) {
                 // StateMap is null, pass
@@ -306,9 +304,8 @@ namespace Drarevio.Library.FSM.Generic
                 CurrentState = outputState;
 
                 // Pass a PreviousStateID
-                TypeState currentState = CurrentState;
                 // The new state receives the ID of the state it came from.
-                currentState.PreviousStateID = PreviousStateID;
+                CurrentState.PreviousStateID = PreviousStateID;
 
                 return true; // Successfully transited to the next state
             }
