@@ -135,10 +135,10 @@ public static class LionRushExtensions
             result.Append(" ").Append(string.Format("using {0}", usedPowerUp.Name ?? "n/a"));
         }
 
-        object notusingPowerUp = objective.NotUsingPowerUp;
-        if (notusingPowerUp != null)
+        object notUsingPowerUp = objective.NotUsingPowerUp;
+        if (notUsingPowerUp != null)
         {
-            PowerUp notUsedPowerUp = notusingPowerUp.As<PowerUp>();
+            PowerUp notUsedPowerUp = notUsingPowerUp.As<PowerUp>();
             result.Append(" ").Append(string.Format("not using {0}", notUsedPowerUp.Name ?? "n/a"));
         }
 
